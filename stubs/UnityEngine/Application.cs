@@ -1,0 +1,47 @@
+// Stands in for the Unity engine: Application (a desktop player), RuntimePlatform and Debug (the log, to stderr).
+using System;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		WindowsPlayer = 2,
+		IPhonePlayer = 8,
+		Android = 11
+	}
+
+	public static class Application
+	{
+		internal const RuntimePlatform DefaultPlatform = RuntimePlatform.WindowsPlayer;
+		internal static RuntimePlatform s_Platform = DefaultPlatform;
+
+		public static RuntimePlatform platform
+		{
+			get { return s_Platform; }
+		}
+
+		// No browser here: the request is logged.
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Application.OpenURL: " + url);
+		}
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.Error.WriteLine(message == null ? "Null" : message.ToString());
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Error.WriteLine("Error: " + (message == null ? "Null" : message.ToString()));
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine("Exception: " + exception);
+		}
+	}
+}
