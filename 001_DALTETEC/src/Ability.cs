@@ -1,5 +1,4 @@
 using UnityEngine;
-using DALTETEC.Config;
 using DALTETEC.Core.FSM;
 using DALTETEC.UI;
 

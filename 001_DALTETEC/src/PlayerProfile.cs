@@ -1,4 +1,3 @@
-using DelayedExecution;
 using System;
 using System.Collections;
 using System.Text;
@@ -24,7 +23,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
     public int TRIES_FOR_DIAMONDS = 3;
     public int DIAMONDS_TO_FILL_TILT_BAR = 3;
 
-    private WaitController gotoRewardTimer;
+    private DelayedExecution.WaitController gotoRewardTimer;
 
     public bool gameOverSequence = false;
 
@@ -521,7 +520,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
 
 	private void AddAdditionalTry(int value){
 		additionalSlotTries += value;
-		mainlevel.SendMessage("UpdateSlotTries",0); // added to refresh slotmachine text
+		mainlevel.SendMessage("UpdateSlotTries",(object)0); // added to refresh slotmachine text
 	}
 
     public void UseAdditionalTry()

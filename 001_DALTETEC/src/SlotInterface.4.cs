@@ -11,13 +11,6 @@ using DALTETEC.UI;
 
 public partial class SlotInterface : UIController, LoadDataInterface
 {
-	public enum NotificationType {
-		SOCIAL,
-		LEVEL_PASSED,
-		MONUMENT,
-		ALL_MONUMENT
-	};
-
 	protected string GetFbNotificationDescription() {
 		string feedDescription = string.Empty;
 		switch (currentNotificationType) {

@@ -194,7 +194,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		// Only a stored "False" plays the welcome flyer. It then writes "True" so the welcome is
 		// not shown again, and blocks input while the flyer plays. Every other value shows the
 		// tap-here tutorial instead.
-		bool flag = EncryptedPlayerPrefs.GetString( "welcome", "True" ) == "False";
+		bool flag = EncryptedPlayerPrefs.GetString( "welcome_web", "True" ) == "False";
 		if(flag) {
 			SlotDozerSoundManager.Instance.PlayGenericSound( "welcome" );
 			InputManager.disableInputs = true;
@@ -223,8 +223,8 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 			this.HideHUD( true, false );
 			this.level.SendMessage( "UpdateSlotTries", -1 );
 		}
-		if(this.ShowSocialNotificationFlag) {
-			this.ShowSocialNotificationFlag = false;
+		if(SlotInterface.ShowSocialNotificationFlag) {
+			SlotInterface.ShowSocialNotificationFlag = false;
 			this.ShowSocialNotifications( NotificationType.MONUMENT );
 		}
 	}

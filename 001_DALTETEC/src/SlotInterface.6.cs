@@ -3,9 +3,6 @@ using pumpkin.display;
 using pumpkin.events;
 using pumpkin.swf;
 using pumpkin.text;
-using DALTETEC.Flow;
-using DALTETEC.Game;
-using DALTETEC.Platform;
 using DALTETEC.UI;
 using UnityEngine;
 
@@ -176,7 +173,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void SetupPopupAbilityUp(string text1, string text2, PlayerAbilities.Abilities index)
 	{
-		this.abilityPopup = new SlotInterface.PopupAbilityUp(SlotInterface.PopupType.AbilityPopup, text1, text2, SlotInterface.BUTTON_OK_TEXT, index, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f);
+		this.abilityPopup = new SlotInterface.PopupAbilityUp(SlotInterface.PopupType.AbilityPopup, text1, text2, this.BUTTON_OK_TEXT, index, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f);
 	}
 
 	public void OpenPopupAbilityUp()
@@ -321,7 +318,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		if (this.mcMenuIngame != null && this.mcMenuIngame.visible)
 		{
-			this.gameplay.SendMessage("ForcePositionHandPopup", this.btOptionsIngame.y);
+			this.gameplay.SendMessage("ForcePositionHandPopup", (int)this.btOptionsIngame.y);
 		}
 	}
 
@@ -337,7 +334,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			// Shaking stays disabled while the game is paused behind the no-coins popup.
 			InputManager.disableShake = true;
 			SlotInterface.Instance.noCoins = true;
-			SlotInterface.PopupManyButtons popupManyButtons = new SlotInterface.PopupManyButtons(SlotInterface.PopupType.NoCoins, SlotInterface.POPUP_NOCOINS_TEXT, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f, 1);
+			SlotInterface.PopupManyButtons popupManyButtons = new SlotInterface.PopupManyButtons(SlotInterface.PopupType.NoCoins, this.POPUP_NOCOINS_TEXT, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f, 1);
 			popupManyButtons.Show();
 		}
 	}
@@ -345,7 +342,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	public void ShowConfrimQuitPopup()
 	{
 		this.confirmQuit = true;
-		SlotInterface.PopupTwoButtons popupTwoButtons = new SlotInterface.PopupTwoButtons(SlotInterface.PopupType.TwoButtons, SlotInterface.CONFIRM_QUIT_TEXT, string.Empty, SlotInterface.BUTTON_NO_TEXT, SlotInterface.BUTTON_YES_TEXT, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f, 1);
+		SlotInterface.PopupTwoButtons popupTwoButtons = new SlotInterface.PopupTwoButtons(SlotInterface.PopupType.TwoButtons, this.CONFIRM_QUIT_TEXT, string.Empty, this.BUTTON_NO_TEXT, this.BUTTON_YES_TEXT, new Vector2(SlotInterface.Instance.ScreenWidth * 0.5f, SlotInterface.Instance.ScreenHeight * 0.5f), -1f, 1);
 		popupTwoButtons.Show();
 	}
 
@@ -682,7 +679,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		}
 		// The label shows the slot tries multiplied by CASHIN_MULTIPLIER, for example 3 tries × 2
 		// gives "6x".
-		this.mcCashIn.getChildByName<TextField>("tfLabelValue").text = (this.level.GetComponent<SlotMachineComponent>().slotMachineTry * SlotInterface.CASHIN_MULTIPLIER).ToString() + "x";
+		this.mcCashIn.getChildByName<TextField>("tfLabelValue").text = (this.level.GetComponent<SlotMachineComponent>().slotMachineTry * this.CASHIN_MULTIPLIER).ToString() + "x";
 		this.mcCashIn.getChildByName<TextField>("tfLabel").text = Localizations.Instance.getString("cash_in_button");
 	}
 

@@ -3,11 +3,9 @@ using CodeTitans.JSon;
 using UnityEngine;
 using DALTETEC;
 using DALTETEC.UI;
-using Norronor;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
-using DALTETEC.SimpleFramework;
 using DALTETEC.Norronor;
 
 public partial class SlotInterface : UIController, LoadDataInterface {

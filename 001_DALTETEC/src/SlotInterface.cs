@@ -5,7 +5,6 @@ using DALTETEC.Core;
 using pumpkin.display;
 using pumpkin.text;
 using Image = pumpkin.display.Image;
-using WQ;
 using System;
 using CodeTitans.JSon;
 
@@ -473,6 +472,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		mcFps.scaleX = 0.5f;
 		mcFps.scaleY = 0.5f;
 		stage.addChild(mcFps);
+		mcVersion = new MovieClip("Flash/slotdozer.swf:mcVersion");
 
 		// The 3D camera is turned off and the UI overlay clears only depth, so the overlay draws
 		// over the frame without clearing it. Inputs stay off until a page turns them back on.

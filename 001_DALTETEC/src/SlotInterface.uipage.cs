@@ -6,10 +6,6 @@ using pumpkin.display;
 using pumpkin.text;
 using DALTETEC.UI;
 using DALTETEC.Norronor;
-using DALTETECPayments;
-using DALTETECPayments.UserInterface;
-using Norronor.AntiCheat;
-using Norronor.Model;
 
 public partial class SlotInterface : UIController
 {

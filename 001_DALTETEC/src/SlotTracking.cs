@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DALTETEC.MPMetric;
 using DALTETEC.Mixpanel;
 using DALTETEC.Core;
 using DALTETEC.Norronor;

@@ -1,4 +1,3 @@
-using Assets.code;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.swf;

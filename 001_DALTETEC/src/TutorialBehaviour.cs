@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DALTETEC.Config;
 
 
 /// <summary>
@@ -247,10 +246,10 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 		case "initPopup3":
 			tutorialDescription = INIT_TEXT_3;
 			break;
-		case "poupSkill1":
+		case "popupFirstSkillPage1":
 			tutorialDescription = SKILL_PAGE_1;
 			break;
-		case "poupSkill2":
+		case "popupFirstSkillPage2":
 			tutorialDescription = SKILL_PAGE_2;
 			break;
 		case "popupMinigame":
@@ -259,7 +258,7 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 		case "popupTilt":
 			tutorialDescription = TILTBAR;
 			break;
-		case "popupSpecialPrize":
+		case "popupSpecialPrizePage":
 			tutorialDescription = TROPHY_ROOM;
 			break;
 		} 
