@@ -182,7 +182,7 @@ public class DozerBehaviour : MonoBehaviour, LoadDataInterface
     {
         SlotDozerSoundManager.Instance.StopDozerLoop();
         pauseMovement = true;
-        mainlevel.BroadcastMessage("RestartHoleGameplay");
+        mainlevel.BroadcastMessage("PauseHoleGameplay");
     }
 
     private void restartGameplay()
@@ -194,6 +194,7 @@ public class DozerBehaviour : MonoBehaviour, LoadDataInterface
             SpecialEffectsManager.Instance.StartEffectsByEvent("dozer");
             SlotDozerSoundManager.Instance.PlayDoubleDozerLoop();
         }        
+        mainlevel.BroadcastMessage("RestartHoleGameplay");
         pauseMovement = false;
     }
 

@@ -62,6 +62,8 @@ public class FlyierManager : MonoBehaviour
 		_bigFlyier.y = SlotInterface.Instance.ScreenHeight * 0.5f;
         // The name lets RemoveSpecificFlyer find this banner while it is playing.
         _bigFlyier.name = flyierClass;
+        // A new banner of a class that was hidden earlier plays again.
+        if (flyierClass == svolazToHide) svolazToHide = string.Empty;
 		redFlyiersList.Add(_bigFlyier);
 		ShowNextBigFlyier(maxPriority);
 		// The flags are set after ShowNextBigFlyier, so they apply to the banner just queued even

@@ -149,7 +149,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
             // tries.
             additionalSlotTries = Mathf.Clamp(EncryptedPlayerPrefs.GetInt("additionalSlotTries", 0), 0, 1000);
 			CurrentLevelProgress = EncryptedPlayerPrefs.GetFloat ("playerLevelProgress", 0.0f);
-            levelsThreshold = EncryptedPlayerPrefs.GetInt("levelsThreshold", 0);
+            levelsThreshold = EncryptedPlayerPrefs.GetInt("levelsThreshold", ComputeNextLevleThreshold());
             SlotMachineComponent.slotMachineActiveBeforQuit = EncryptedPlayerPrefs.GetString("isInSlotMachine", "False") == "True";
             //check for extra-tries in order to prevent exceptions
             if (additionalSlotTries > 0)

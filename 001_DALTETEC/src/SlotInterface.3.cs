@@ -604,10 +604,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
                 ShowButtonChangeDiamond(false);
                 ShowAnotherTry(false);
 
-                // Having exactly DIAMONDS_FOR_TRIES diamonds also counts as too few; the
-                // no-diamonds popup is shown and the another-try flag stays set until btNo clears
-                // it.
-                if (gameplay.GetComponent<PlayerProfile>().GetPlayerDiamonds() <= gameplay.GetComponent<PlayerProfile>().DIAMONDS_FOR_TRIES)
+                // With fewer than DIAMONDS_FOR_TRIES diamonds the no-diamonds popup is shown and the
+                // another-try flag stays set until btNo clears it.
+                if (gameplay.GetComponent<PlayerProfile>().GetPlayerDiamonds() < gameplay.GetComponent<PlayerProfile>().DIAMONDS_FOR_TRIES)
                 {
                     SlotMachineComponent.slotMachineAnotherTryFlag = true;
 

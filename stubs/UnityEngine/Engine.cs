@@ -10,7 +10,8 @@
 //                                      LateUpdate, OnGUI, end-of-frame destroys; then the one-frame input is cleared.
 //   Engine.Pause(bool) / Quit()        OnApplicationPause(bool) / OnApplicationQuit to every component; Quit then
 //                                      destroys the scene and saves PlayerPrefs.
-//   Engine.SetTouches(..) / Touch(..)  touches for the next frame;  SetMouse(pos, held): mouse (kept until changed);
+//   Engine.SetTouches(new Touch(id, pos, phase), ..)  touches for the next frame (pixels, origin bottom left);
+//   Engine.SetMouse(pos, held)         the mouse (kept until changed; a press shows as GetMouseButtonDown once);
 //   Engine.PressKey(key)               key down for the next frame;  SetAcceleration(v): accelerometer (kept);
 //   Engine.ClickGui(label)             GUI.Button(rect, label) returns true once in the next frame.
 //   Engine.Collide(hit, other)         OnCollisionEnter(Collision) to hit (collision.gameObject = other) and to other.
@@ -98,11 +99,6 @@ namespace UnityEngine
 		}
 
 		// ---------------------------------------------------------------- input for the next frame
-
-		internal static Touch Touch(int fingerId, Vector2 position, TouchPhase phase)
-		{
-			return new Touch(fingerId, position, phase);
-		}
 
 		internal static void SetTouches(params Touch[] touches)
 		{
