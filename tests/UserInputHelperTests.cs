@@ -32,7 +32,7 @@ public class UserInputHelperTests
 	// Screen y grows upward: a stage point at y 50 is screen y (height - 50).
 	static void Touch(UserInputHelper helper, float x, TouchPhase phase)
 	{
-		Engine.SetTouches(Engine.Touch(0, new Vector2(x, Screen.height - 50f), phase));
+		Engine.SetTouches(new Touch(0, new Vector2(x, Screen.height - 50f), phase));
 		helper.handleUserInput();
 	}
 

@@ -70,6 +70,16 @@ public class ItemBehaviour : MonoBehaviour
 		mainlevel = GameObject.FindGameObjectWithTag("LevelTag");
 	}
 
+	// The hole mini-game's trigger box sits over the open holes: a coin crossing it is in a hole.
+	void OnTriggerEnter(Collider other)
+	{
+		if(other.gameObject.tag == "MinigameTrigger")
+		{
+			minigameFlag = true;
+			minigamePosition = transform.position;
+		}
+	}
+
 	public bool IsSpecialCoin()
 	{
 		return type >= ItemType.COIN_XP && type <= ItemType.COIN_DISCO;

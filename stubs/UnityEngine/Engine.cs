@@ -15,6 +15,7 @@
 //   Engine.PressKey(key)               key down for the next frame;  SetAcceleration(v): accelerometer (kept);
 //   Engine.ClickGui(label)             GUI.Button(rect, label) returns true once in the next frame.
 //   Engine.Collide(hit, other)         OnCollisionEnter(Collision) to hit (collision.gameObject = other) and to other.
+//   Engine.Trigger(trigger, other)     OnTriggerEnter(Collider) to both, while the trigger's collider is enabled.
 //   Engine.PrefsPath                   the PlayerPrefs file; setting it loads the file (missing file: empty store).
 //   Engine.ResourcesPath               the Resources folder (default: 001_DALTETEC/Resources found above the
 //                                      working or program folder).
@@ -132,6 +133,20 @@ namespace UnityEngine
 		{
 			DeliverCollision(hit, new Collision(other));
 			DeliverCollision(other, new Collision(hit));
+		}
+
+		// OnTriggerEnter(Collider) to both sides, each with the other's collider; only while the trigger's collider is enabled.
+		internal static void Trigger(GameObject trigger, GameObject other)
+		{
+			Collider triggerCollider = trigger.GetComponent<Collider>();
+			if (triggerCollider == null || !triggerCollider.enabled || !trigger.activeInHierarchy || !other.activeInHierarchy)
+				return;
+			foreach (Component c in other.ComponentsSnapshot())
+				if (c is MonoBehaviour)
+					Messaging.Deliver((MonoBehaviour)c, "OnTriggerEnter", triggerCollider, true);
+			foreach (Component c in trigger.ComponentsSnapshot())
+				if (c is MonoBehaviour)
+					Messaging.Deliver((MonoBehaviour)c, "OnTriggerEnter", other.GetComponent<Collider>(), true);
 		}
 
 		static void DeliverCollision(GameObject target, Collision collision)
