@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+
+// Plays the game as a user does: the built host as a child process, a command script, a fresh save file.
+public class HostRun
+{
+	public string Output;
+	public string Errors;
+	public JsonElement Saved;
+
+	// Runs the commands (one a line) with a fixed seed; prefs, when given, is the save file of an earlier run.
+	public static HostRun Play(string commands, int seed = 1, string prefs = null)
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		if (prefs == null)
+			prefs = Path.Combine(folder, "prefs.json");
+		string script = Path.Combine(folder, "commands.txt");
+		File.WriteAllText(script, commands.Replace("\t", ""));
+		ProcessStartInfo start = new ProcessStartInfo("dotnet");
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		foreach (string arg in new[] { "--prefs", prefs, "--seed", seed.ToString(), script })
+			start.ArgumentList.Add(arg);
+		start.WorkingDirectory = RepoFolder();
+		start.RedirectStandardOutput = true;
+		start.RedirectStandardError = true;
+		HostRun run = new HostRun();
+		using (Process process = Process.Start(start))
+		{
+			var errors = process.StandardError.ReadToEndAsync();
+			run.Output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			run.Errors = errors.Result;
+		}
+		if (File.Exists(prefs))
+			run.Saved = JsonDocument.Parse(File.ReadAllText(prefs)).RootElement;
+		return run;
+	}
+
+	// The part of the output after the last echo of a command that starts with the given text.
+	public string After(string command)
+	{
+		int at = Output.LastIndexOf("> " + command, StringComparison.Ordinal);
+		return at < 0 ? "" : Output.Substring(at);
+	}
+
+	// A saved key, whatever its type (the save file keeps ints, floats and strings apart); null when not saved.
+	public string SavedValue(string key)
+	{
+		if (Saved.ValueKind != JsonValueKind.Object)
+			return null;
+		foreach (string kind in new[] { "ints", "floats", "strings" })
+			if (Saved.TryGetProperty(kind, out JsonElement values) && values.ValueKind == JsonValueKind.Object && values.TryGetProperty(key, out JsonElement value))
+				return value.ToString();
+		return null;
+	}
+
+	// The checkout that holds this file (the build may put the tests' output anywhere).
+	static string RepoFolder([CallerFilePath] string source = "")
+	{
+		string folder = Path.GetDirectoryName(source);
+		while (folder != null && !File.Exists(Path.Combine(folder, "Game.csproj")))
+			folder = Path.GetDirectoryName(folder);
+		return folder;
+	}
+}
