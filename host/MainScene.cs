@@ -3,6 +3,7 @@
 // are blank placeholders with names.
 using System.Collections.Generic;
 using System.Reflection;
+using pumpkin.display;
 using UnityEngine;
 
 static class MainScene
@@ -17,11 +18,15 @@ static class MainScene
 	// The bridge blocks over the three holes, left to right; the hole game hides one to open its hole.
 	internal static readonly GameObject[] Bridges = new GameObject[3];
 	const float HOLES_Z = -1.446428f;
+	// The trophy room's icon holders, made in the order of the trophies (three a row).
+	static int trophyIcons;
 
 	internal static void Load()
 	{
 		// Left behind, awake, by the loader scene.
 		new GameObject("Preloader").AddComponent<Preloader>();
+		DisplayObject.placeholderMade = TrophyClip;
+		DisplayObject.placeholderMade += SlotArt;
 
 		Engine.BeginScene();
 		Obj("LoadData", "LoadDataComponentTag", null).AddComponent<LoadDataComponent>();
@@ -39,6 +44,23 @@ static class MainScene
 		ui.AddComponent<MovieClipOverlayCameraBehaviour>();
 		ui.AddComponent<UICameraBehaviour>();
 		Engine.EndScene();
+	}
+
+	// The art of a trophy icon holder shows, on frame n, the clip of trophy n named after its monument.
+	static void TrophyClip(DisplayObject o)
+	{
+		if (o.name != null && o.name.StartsWith("mcTrophiesIcon"))
+			((MovieClip)o).addChild(DisplayObject.MakePlaceholder(Monuments[trophyIcons++ % Monuments.Length], false));
+	}
+
+	// The paytable button's art holds the button itself, btPaytableTemp (the page takes it as child 0); a skill's
+	// progress bar has a frame a percent, so the upgrade's fill ends on its last frame, 100.
+	static void SlotArt(DisplayObject o)
+	{
+		if (o.name == "btPaytable")
+			((MovieClip)o).addChild(DisplayObject.MakePlaceholder("btPaytableTemp", false));
+		else if (o.name == "mcShopBar")
+			((MovieClip)o).frameCount = 100;
 	}
 
 	static GameObject Obj(string name, string tag, GameObject parent)

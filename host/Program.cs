@@ -7,11 +7,13 @@
 //   drag NAME X2 Y2       the same from the topmost visible clip of that name, which gets the mouse down
 //                         (a lever or a slider: blank art has no size, so no hit test can find it)
 //   shake                 an accelerometer jerk
-//   back                  the Escape (Android back) key for one frame
+//   back                  the Escape (Android back) key for one frame (the game may quit on it)
 //   fall                  the oldest coin on the table is pushed off the front edge
-//   native NAME [PARAM]   a native callback through ObjCDispatcher
+//   native NAME [PARAM]   a native callback through ObjCDispatcher ("native MCUtilsNewMessages UNREAD TOTAL":
+//                         the news service now holds that many messages)
 //   pause | resume        OnApplicationPause(true) / (false)
-//   screen                print the visible display tree: names, frames and labels, texts
+//   screen                print the visible display tree: names, frames and labels, texts, where a plain
+//                         container (a scrolled list, the help pages) stands
 //   quit                  OnApplicationQuit, save, exit (the end of the input ends the program without it)
 // Screen points are pixels of the 640x960 screen, origin bottom left, as Unity's touches are.
 // Usage: dotnet run --project host -- [--prefs FILE] [--seed N] [COMMAND_FILE]
@@ -61,6 +63,12 @@ static class Program
 			Console.WriteLine("> " + line);
 			if (!Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
 				return 0;
+			// The game asked to quit (the back key on the start page): saved and ended as by quit.
+			if (Application.s_Quitting)
+			{
+				Engine.Quit();
+				return 0;
+			}
 		}
 		return 0;
 	}
@@ -75,7 +83,7 @@ static class Program
 		return Environment.CurrentDirectory;
 	}
 
-	static bool Run(string[] w)
+	internal static bool Run(string[] w)
 	{
 		try
 		{
@@ -88,7 +96,7 @@ static class Program
 				case "shake": Shake(); break;
 				case "back": Engine.PressKey(KeyCode.Escape); Engine.Frames(3); break;
 				case "fall": Fall(); break;
-				case "native": ObjCDispatcher.Instance.Dispatch(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : ""); Engine.Frames(3); break;
+				case "native": Native(w[1], w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : ""); break;
 				case "pause": Engine.Pause(true); break;
 				case "resume": Engine.Pause(false); Engine.Frames(3); break;
 				case "screen": Print(MovieClipOverlayCameraBehaviour.instance.stage, 0); break;
@@ -101,6 +109,27 @@ static class Program
 			Console.WriteLine("error: bad arguments for " + w[0]);
 		}
 		return true;
+	}
+
+	// The phone delivers a native callback as a message; an exception in its handler is logged, as Unity logs it.
+	static void Native(string name, string param)
+	{
+		// The news service's new-messages event carries here what it holds ("UNREAD TOTAL"): the binding reports it.
+		string[] counts = param.Split(' ');
+		if (name == "MCUtilsNewMessages" && counts.Length == 2)
+		{
+			DALTETEC.Norronor.MCUtilsBindings.s_Unread = int.Parse(counts[0]);
+			DALTETEC.Norronor.MCUtilsBindings.s_Total = int.Parse(counts[1]);
+		}
+		try
+		{
+			ObjCDispatcher.Instance.Dispatch(name, param);
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
+		Engine.Frames(3);
 	}
 
 	static Vector2 Point(string[] w, int i)
@@ -240,6 +269,9 @@ static class Program
 		TextField tf = o as TextField;
 		if (tf != null)
 			line += " \"" + tf.text + "\"";
+		// A plain container has no frame to show: its position tells how far a list is scrolled or swiped.
+		if (mc == null && tf == null && (o.x != 0f || o.y != 0f))
+			line += " at " + o.x.ToString(CultureInfo.InvariantCulture) + " " + o.y.ToString(CultureInfo.InvariantCulture);
 		Console.WriteLine(line);
 		DisplayObjectContainer c = o as DisplayObjectContainer;
 		if (c != null)

@@ -86,7 +86,7 @@ public class CheatBehaviour: MonoBehaviour
 			if(TutorialBehaviour.shakeBarTutorialActive){
 				PlayerProfile.posticipateSlotMachine = true;
 			} else{
-				level.BroadcastMessage("StartSlotMachineGameplay", 0);
+				level.BroadcastMessage("StartSlotMachineGameplay", (object)0);
 			}
 		}
 		

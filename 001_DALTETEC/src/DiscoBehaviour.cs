@@ -127,7 +127,7 @@ public class DiscoBehaviour : MonoBehaviour, LoadDataInterface
             if (PlayerProfile.posticipateSlotMachine)
             {
                 PlayerProfile.posticipateSlotMachine = false;
-                mainlevel.BroadcastMessage("StartSlotMachineGameplay", 0);
+                mainlevel.BroadcastMessage("StartSlotMachineGameplay", (object)0);
             }
             else
             {

@@ -238,7 +238,7 @@ public class FlyierManager : MonoBehaviour
 		if (isWelcome) 
 		{
 			isWelcome = false;
-			InputManager.disableInputs = true;
+			InputManager.disableInputs = false;
 			gameplay.SendMessage("ShowTutorialPopup", "popupTapHere");
 		}
 

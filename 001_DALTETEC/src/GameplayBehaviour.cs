@@ -86,12 +86,22 @@ public class GameplayBehaviour : MonoBehaviour
 		}
 
 		// Android back key: SlotInterface closes what is open and says whether the key is left to
-		// the caller; in play that asks to quit to the menu.
-		if (Input.GetKeyDown(KeyCode.Escape) && SlotInterface.Instance != null)
+		// the caller; in play that asks to quit to the menu, on the start page it quits the app, on
+		// another page it goes back as that page's back button does.
+		if (Input.GetKeyDown(KeyCode.Escape) && SlotInterface.Instance != null && SlotInterface.Instance.CheckAndroidBackButton())
 		{
-			if (SlotInterface.Instance.CheckAndroidBackButton() && SlotInterface.Instance.State == 1)
+			SlotInterface ui = SlotInterface.Instance;
+			if (ui.State == SlotInterface.IngamePage)
 			{
-				SlotInterface.Instance.ShowConfrimQuitPopup();
+				ui.ShowConfrimQuitPopup();
+			}
+			else if (ui.State == SlotInterface.StartPage)
+			{
+				Application.Quit();
+			}
+			else
+			{
+				ui.State = ui.State == SlotInterface.ShopPage ? ui.ShopPrevPage : (ui.State == SlotInterface.PausePage ? SlotInterface.StartPage : ui.PrevPage);
 			}
 		}
 
@@ -414,7 +424,7 @@ public class GameplayBehaviour : MonoBehaviour
 			}
 			else
 			{
-				mainlevel.BroadcastMessage("StartSlotMachineGameplay", 0);
+				mainlevel.BroadcastMessage("StartSlotMachineGameplay", (object)0);
 			}
 			break;
 		case ItemBehaviour.ItemType.COIN_WALLS:
@@ -476,7 +486,7 @@ public class GameplayBehaviour : MonoBehaviour
 	{
 		if (SlotInterface.Instance != null)
 		{
-			SlotInterface.Instance.UpdateShakeBarHUD(1 + Mathf.RoundToInt(3f * Mathf.Clamp01(tiltBarLevel)));
+			SlotInterface.Instance.UpdateShakeBarHUD(1 + Mathf.FloorToInt(3f * Mathf.Clamp01(tiltBarLevel)));
 		}
 	}
 
@@ -557,7 +567,7 @@ public class GameplayBehaviour : MonoBehaviour
 		if (PlayerProfile.posticipateSlotMachine)
 		{
 			PlayerProfile.posticipateSlotMachine = false;
-			mainlevel.BroadcastMessage("StartSlotMachineGameplay", 0);
+			mainlevel.BroadcastMessage("StartSlotMachineGameplay", (object)0);
 		}
 		else if (PlayerProfile.posticipateDisco)
 		{

@@ -193,7 +193,7 @@ public class HoleGameplay : MonoBehaviour, LoadDataInterface, SaveInterface {
 			mainlevel.BroadcastMessage("StartSlotMachineGameplay", -1);
 		} else if( PlayerProfile.posticipateSlotMachine ){
 			PlayerProfile.posticipateSlotMachine = false;
-			mainlevel.BroadcastMessage("StartSlotMachineGameplay", 0);
+			mainlevel.BroadcastMessage("StartSlotMachineGameplay", (object)0);
 		} else if( PlayerProfile.posticipateDisco ){
 			gameplay.SendMessage("DiscoGameplayStart");
 		} else if( PlayerProfile.posticipateDoubleDozer ){

@@ -183,7 +183,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 				SlotMachineComponent.slotMachineActiveBeforQuit = false;
 			} else {
 				SlotMachineComponent.slotMachineActiveBeforQuit = false;
-				this.level.BroadcastMessage( "StartSlotMachineGameplayFast", 0 );
+				this.level.BroadcastMessage( "StartSlotMachineGameplayFast", (object)0 );
 			}
 		} else if(HoleGameplay.holeGameplayActiveBeforeQuit) {
 			HoleGameplay.holeGameplayActiveBeforeQuit = false;

@@ -345,6 +345,8 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 		if(canHandBeHidden)
 			mcTutorialHand.visible = false;
 		buttonToBePressed = string.Empty;
+		// A shake, a press or an early tap can close the popup before its tap timer gave the input back.
+		InputManager.disableInputs = false;
 
 		mcTutorialPopup.visible = false;
 		mcTutorialPopup.gotoAndStop("start");

@@ -25,6 +25,15 @@ namespace UnityEngine
 		{
 			Debug.Log("Application.OpenURL: " + url);
 		}
+
+		// The player quits after this frame: the host ends the run as its quit command does.
+		internal static bool s_Quitting;
+
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			s_Quitting = true;
+		}
 	}
 
 	public static class Debug

@@ -412,6 +412,7 @@ namespace UnityEngine
 			Screen.s_Width = 640;
 			Screen.s_Height = 960;
 			Application.s_Platform = Application.DefaultPlatform;
+			Application.s_Quitting = false;
 			Random.s_Random = new System.Random();
 			PlayerPrefs.Reset();
 			Resources.s_Folder = null;

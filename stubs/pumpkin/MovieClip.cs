@@ -10,8 +10,9 @@
 //   engine frame (Stage.AdvanceFrame) and loops from its last frame to frame 1; a clip off the stage
 //   stands still. gotoAndStop/gotoAndPlay clamp the frame to 1..totalFrames.
 // - Frame scripts: addFrameScript(frame or label, callback) runs the callback, with this clip as
-//   currentTarget, when the playing playhead moves onto that frame in the frame advance. A goto does not
-//   run the script of the frame it lands on (scripts call gotoAndStop on their own frame). null removes it.
+//   currentTarget, when the playhead moves onto that frame: in the frame advance, or by a goto that lands
+//   on another frame than the current one, as Flash runs a frame's script on entering it (so a script's
+//   gotoAndStop on its own frame does not run it again). null removes it.
 // - Labels: the art's labels are missing, so a label gets its frame on first use from one fixed table,
 //   the same for every clip, which keeps the orders the code relies on:
 //     up 1, ov 2, dn 3, gh 4, ck 5        (button states)
@@ -114,8 +115,8 @@ namespace pumpkin.display
 
 		public void gotoAndPlay(int frame)
 		{
-			this.frame = System.Math.Clamp(frame, 1, frameCount);
 			playing = true;
+			EnterFrame(frame);
 		}
 
 		public void gotoAndPlay(string label)
@@ -125,8 +126,8 @@ namespace pumpkin.display
 
 		public void gotoAndStop(int frame)
 		{
-			this.frame = System.Math.Clamp(frame, 1, frameCount);
 			playing = false;
+			EnterFrame(frame);
 		}
 
 		public void gotoAndStop(string label)
@@ -169,7 +170,16 @@ namespace pumpkin.display
 		{
 			if(!playing)
 				return;
-			frame = frame >= frameCount ? 1 : frame + 1;
+			EnterFrame(frame >= frameCount ? 1 : frame + 1);
+		}
+
+		// moves the playhead to the frame (clamped) and runs its script if it is another frame
+		void EnterFrame(int to)
+		{
+			to = System.Math.Clamp(to, 1, frameCount);
+			if(to == frame)
+				return;
+			frame = to;
 			MovieClipPlayer.FrameCallback script;
 			if(frameScripts.TryGetValue(frame, out script))
 			{

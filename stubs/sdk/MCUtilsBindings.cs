@@ -1,17 +1,21 @@
 // Stand-in for the maker's native utility binding (news board, device id, build flags). This device has
-// no news service and no device id: each call is logged and answers plainly (no messages, empty id,
-// not a test build).
+// no device id: each call is logged and answers plainly (empty id, not a test build); its news service
+// holds no messages until the host's news event says otherwise.
 using UnityEngine;
 
 namespace DALTETEC.Norronor
 {
 	public static class MCUtilsBindings
 	{
+		// Set by the host with the news event.
+		internal static int s_Unread;
+		internal static int s_Total;
+
 		public static void GetMessagesCount(ref int unread, ref int total)
 		{
 			Debug.Log("MCUtils.GetMessagesCount");
-			unread = 0;
-			total = 0;
+			unread = s_Unread;
+			total = s_Total;
 		}
 
 		public static string GetUniqueDeviceId()
