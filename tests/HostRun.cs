@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 // Plays the game as a user does: the built host as a child process, a command script, a fresh save file.
 public class HostRun
@@ -56,6 +59,49 @@ public class HostRun
 			if (Saved.TryGetProperty(kind, out JsonElement values) && values.ValueKind == JsonValueKind.Object && values.TryGetProperty(key, out JsonElement value))
 				return value.ToString();
 		return null;
+	}
+
+	// What each "screen" printed, in order.
+	public static string[] Screens(HostRun run)
+	{
+		return run.Output.Split("> screen").Skip(1).ToArray();
+	}
+
+	public static string Times(int n, string lines)
+	{
+		return string.Concat(Enumerable.Repeat(lines, n));
+	}
+
+	public static int Count(string text, string part)
+	{
+		return Regex.Matches(text, Regex.Escape(part)).Count;
+	}
+
+	// Every tutorial popup a returning player has seen, in the order they come (the intro ones arm the hole game's countdown).
+	static readonly string[] Seen = { "popupTapHere", "initPopup1", "initPopup2", "initPopup3", "popupTilt", "popupFirstPrize",
+		"popupFirstSkillPage1", "popupFirstSkillPage2", "popupMinigame", "popupFirstMonument", "popupSecondMonument", "popupSpecialPrizePage" };
+
+	// A returning player's save: the first tutorials seen (all unless told), with the given values (int, float, string).
+	public static string Save(int seen, params (string key, object value)[] values)
+	{
+		JsonObject ints = new JsonObject { ["howManyPopupShown"] = seen }, floats = new JsonObject(), strings = new JsonObject { ["firstHole"] = "False" };
+		for (int i = 0; i < seen; i++)
+			strings["popupShown" + i] = Seen[i];
+		foreach ((string key, object value) in values)
+			if (value is int n)
+				ints[key] = n;
+			else if (value is float f)
+				floats[key] = f;
+			else
+				strings[key] = (string)value;
+		string path = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(path, new JsonObject { ["ints"] = ints, ["floats"] = floats, ["strings"] = strings }.ToJsonString());
+		return path;
+	}
+
+	public static string Save(params (string key, object value)[] values)
+	{
+		return Save(Seen.Length, values);
 	}
 
 	// The checkout that holds this file (the build may put the tests' output anywhere).
