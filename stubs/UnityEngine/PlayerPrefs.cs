@@ -122,19 +122,9 @@ namespace UnityEngine
 			s_Strings[key] = value;
 		}
 
-		public static bool HasKey(string key)
-		{
-			return s_Ints.ContainsKey(key) || s_Floats.ContainsKey(key) || s_Strings.ContainsKey(key);
-		}
-
 		public static void DeleteKey(string key)
 		{
 			Forget(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Clear();
 		}
 	}
 }

@@ -72,21 +72,9 @@ public class GoogleIABManager : MonoBehaviour
 			queryInventorySucceededEvent(purchases, skus);
 	}
 
-	internal static void RaisePurchaseCompleteAwaitingVerification(string purchaseData, string signature)
-	{
-		if(purchaseCompleteAwaitingVerificationEvent != null)
-			purchaseCompleteAwaitingVerificationEvent(purchaseData, signature);
-	}
-
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
 	{
 		if(purchaseSucceededEvent != null)
 			purchaseSucceededEvent(purchase);
-	}
-
-	internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if(consumePurchaseSucceededEvent != null)
-			consumePurchaseSucceededEvent(purchase);
 	}
 }
