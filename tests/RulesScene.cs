@@ -7,24 +7,46 @@ using UnityEngine;
 // Small scenes for the in-process rule tests.
 static class RulesScene
 {
-	// A reset engine with nothing left of the last scene, reading the game's Resources and the given prefs file.
+	// A reset engine with nothing left of the last scene, reading the game's Resources and the given prefs file,
+	// with a fixed random sequence as the host's runs have.
 	internal static void Fresh(string prefsPath = null, [CallerFilePath] string testFile = "")
 	{
 		Clear();
 		Engine.Reset();
+		Engine.Seed(1);
 		Engine.ResourcesPath = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(testFile)), "001_DALTETEC", "Resources");
 		Engine.PrefsPath = prefsPath;
 	}
 
-	// Destroys every object, so the singletons that live on objects (the abilities) let go of them; the interface of
-	// a scene played in this process and its handlers of the store's static events stay in statics, so the next
-	// scene must build its own.
+	// The game's static fields as they stand before any scene ran here: the singletons and the flags (slot machine
+	// running, hole game on, input off, ...) that a scene played in this process leaves set.
+	static readonly List<(FieldInfo field, object value)> gameStatics = GameStatics();
+
+	static List<(FieldInfo field, object value)> GameStatics()
+	{
+		List<(FieldInfo field, object value)> fields = new List<(FieldInfo field, object value)>();
+		foreach (System.Type type in typeof(SlotInterface).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters)
+				continue;
+			RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))
+				if (!field.IsLiteral && !field.IsInitOnly)
+					fields.Add((field, field.GetValue(null)));
+		}
+		return fields;
+	}
+
+	// Destroys every object, so the singletons that live on objects (the abilities) let go of them, and gives the
+	// game's statics and the store's static events back as a new player's process starts with them, so the next
+	// scene builds its own.
 	internal static void Clear()
 	{
 		foreach (GameObject go in Engine.s_Objects.ToArray())
 			if (go.transform.parent == null)
 				Engine.DestroyNow(go);
-		typeof(SlotInterface).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach ((FieldInfo field, object value) in gameStatics)
+			field.SetValue(null, value);
 		foreach (FieldInfo field in typeof(GoogleIABManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 			if (typeof(System.Delegate).IsAssignableFrom(field.FieldType))
 				field.SetValue(null, null);
