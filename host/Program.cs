@@ -168,12 +168,10 @@ static class Program
 	// comes down on it (mouse down), and up a frame later (mouse up and click); the events bubble.
 	static void Press(string name)
 	{
-		DisplayObject clip = Find(name);
+		Vector2 at;
+		DisplayObject clip = Down(name, out at);
 		if (clip == null)
 			return;
-		Vector2 at = clip.localToGlobal(new Vector2(0f, 0f));
-		Engine.SetMouse(new Vector2(at.x, Screen.height - at.y), false);
-		Fire(clip, MouseEvent.MOUSE_DOWN, at);
 		Engine.Frame();
 		Fire(clip, MouseEvent.MOUSE_UP, at);
 		Fire(clip, MouseEvent.CLICK, at);
@@ -184,13 +182,22 @@ static class Program
 	// The finger comes down on the clip (mouse down on it) and is dragged away to the point.
 	static void Drag(string name, Vector2 to)
 	{
+		Vector2 at;
+		if (Down(name, out at) != null)
+			Touch(new Vector2(at.x, Screen.height - at.y), to);
+	}
+
+	// The finger comes down on the topmost visible clip of that name (at: its stage point); null when none is seen.
+	static DisplayObject Down(string name, out Vector2 at)
+	{
+		at = Vector2.zero;
 		DisplayObject clip = Find(name);
 		if (clip == null)
-			return;
-		Vector2 at = clip.localToGlobal(new Vector2(0f, 0f));
+			return null;
+		at = clip.localToGlobal(new Vector2(0f, 0f));
 		Engine.SetMouse(new Vector2(at.x, Screen.height - at.y), false);
 		Fire(clip, MouseEvent.MOUSE_DOWN, at);
-		Touch(new Vector2(at.x, Screen.height - at.y), to);
+		return clip;
 	}
 
 	static void Fire(DisplayObject clip, string type, Vector2 at)

@@ -10,6 +10,9 @@ using System.Text.RegularExpressions;
 // Plays the game as a user does: the built host as a child process, a command script, a fresh save file.
 public class HostRun
 {
+	// Into the game through the first tutorial: "tap here" drops the first coin, a tap closes the welcome.
+	public const string INTRO = "press btPlay\nframes 150\ntap 320 700\nframes 60\ntap 320 700\nframes 30\n";
+
 	public string Output;
 	public string Errors;
 	public JsonElement Saved;

@@ -10,9 +10,6 @@ using static HostRun;
 // The shop, purchases, free coins, the no-coins popup, push offers, the share popup and the tutorial.
 public class JobsShopTests
 {
-	// Into the game through the first tutorial: "tap here" drops the first coin, a tap closes the welcome.
-	const string PLAY = "press btPlay\nframes 150\ntap 320 700\nframes 60\ntap 320 700\nframes 30\n";
-
 	// J29: the coins tab opens first, the header tabs switch to diamonds and boosts; the remove-ads alert once.
 	[Fact]
 	public void ShopPagesListTheCoinDiamondAndBoostPacks()
@@ -84,7 +81,7 @@ public class JobsShopTests
 	[Fact]
 	public void OutOfCoinsThePopupOffersTheCoinPacks()
 	{
-		HostRun run = HostRun.Play(PLAY + Times(26, "tap 320 680\n") + "frames 30\npress btNo\n" + Times(20, "tap 320 680\n")
+		HostRun run = HostRun.Play(INTRO + Times(26, "tap 320 680\n") + "frames 30\npress btNo\n" + Times(20, "tap 320 680\n")
 			+ "frames 40\nscreen\npress btBuy_coins_1\npress btExitPaytable\nframes 30\nscreen\n");
 		string[] screens = Screens(run);
 		Assert.Contains("tfCoins \"0\"", screens[0]);
@@ -101,7 +98,7 @@ public class JobsShopTests
 	[Fact]
 	public void LowCoinsOfferLeadsToTheCoinShopOnce()
 	{
-		HostRun run = HostRun.Play(PLAY + Times(26, "tap 320 680\n") + "frames 30\nscreen\npress btYes\nframes 30\nscreen\n"
+		HostRun run = HostRun.Play(INTRO + Times(26, "tap 320 680\n") + "frames 30\nscreen\npress btYes\nframes 30\nscreen\n"
 			+ "press btButtonBack\nframes 30\n" + Times(5, "tap 320 680\n") + "frames 60\nscreen\n");
 		string[] screens = Screens(run);
 		Assert.Contains("tfCoins \"18\"", screens[0]);
@@ -117,7 +114,7 @@ public class JobsShopTests
 	[Fact]
 	public void LevelUpShareGoesToFacebookAndTwitterOnce()
 	{
-		HostRun run = HostRun.Play(PLAY + Times(14, "tap 320 680\nfall\nfall\n") + "shake\nframes 30\n"
+		HostRun run = HostRun.Play(INTRO + Times(14, "tap 320 680\nfall\nfall\n") + "shake\nframes 30\n"
 			+ Times(10, "tap 320 680\nfall\nfall\n") + "frames 30\nscreen\npress btFacebook\npress btFacebook\npress btTwitter\nscreen\n"
 			+ "press btNo\nframes 10\nscreen\n");
 		string[] screens = Screens(run);
@@ -156,7 +153,7 @@ public class JobsShopTests
 	[Fact]
 	public void TutorialWaitingForTheShakeBarIgnoresOtherButtons()
 	{
-		HostRun run = HostRun.Play(PLAY + Times(6, "tap 320 680\nfall\nfall\n") + "frames 30\npress btShop\npress btSkills\nscreen\n"
+		HostRun run = HostRun.Play(INTRO + Times(6, "tap 320 680\nfall\nfall\n") + "frames 30\npress btShop\npress btSkills\nscreen\n"
 			+ "press mcShakeBar\nframes 30\nscreen\n");
 		string[] screens = Screens(run);
 		Assert.Contains("<mcIngameClass>", screens[0]);

@@ -12,8 +12,6 @@ using static HostRun;
 // shake, special coins and prizes, monuments and the trophy room, and the save across a restart.
 public class JobsTableTests : IDisposable
 {
-	// Into the game through the first tutorial: "tap here" drops the first coin, a tap closes the welcome.
-	const string INTRO = "press btPlay\nframes 150\ntap 320 700\nframes 60\ntap 320 700\nframes 30\n";
 	// Into the game of a returning player (the start flyer plays first).
 	const string PLAY = "press btPlay\nframes 150\n";
 

@@ -8,9 +8,6 @@ using static HostRun;
 // scrolling lists, news badge and the rate-it prompt.
 public class JobsUiTests
 {
-	// Into the game through the first tutorial: "tap here" drops the first coin, a tap closes the welcome.
-	const string PLAY = "press btPlay\nframes 150\ntap 320 700\nframes 60\ntap 320 700\nframes 30\n";
-
 	// Where the first scrolled list on that screen stands (its container's y).
 	static int ListY(string screen)
 	{
@@ -39,7 +36,7 @@ public class JobsUiTests
 	[Fact]
 	public void HudShowsWalletLevelAndTimerAndBlinksOnLowCoins()
 	{
-		HostRun run = HostRun.Play(PLAY + "screen\nframes 90\nscreen\n" + Times(36, "tap 320 700\nframes 3\n")
+		HostRun run = HostRun.Play(INTRO + "screen\nframes 90\nscreen\n" + Times(36, "tap 320 700\nframes 3\n")
 			+ "screen\nframes 6\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Matches("tfDiamond \"10\"\\s+tfCoins \"44\"\\s+mcCoinsBackground", screens[0]);
@@ -57,7 +54,7 @@ public class JobsUiTests
 	[Fact]
 	public void IngameMenuOpensMutesClosesAndGoesHome()
 	{
-		HostRun run = HostRun.Play(PLAY + "press btOptionsIngame\nscreen\npress btSoundOn\nscreen\n"
+		HostRun run = HostRun.Play(INTRO + "press btOptionsIngame\nscreen\npress btSoundOn\nscreen\n"
 			+ "press btOptionsIngame\nframes 150\nscreen\npress btOptionsIngame\ntap 320 700\nframes 150\nscreen\n"
 			+ "press btOptionsIngame\npress btHome\nscreen\nquit\n");
 		string[] screens = Screens(run);
@@ -116,7 +113,7 @@ public class JobsUiTests
 	[Fact]
 	public void ShortcutsTabsAndBackButtonsNavigate()
 	{
-		HostRun run = HostRun.Play(PLAY + "press btSkills\npress mcCoinsBackground\nscreen\npress mcBuyDiamonds\nscreen\n"
+		HostRun run = HostRun.Play(INTRO + "press btSkills\npress mcCoinsBackground\nscreen\npress mcBuyDiamonds\nscreen\n"
 			+ "press btButtonBack\nscreen\npress mcPrizesCategory\nscreen\ntap 320 500\nframes 10\npress btButtonBack\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Contains("mcBuyCoins 3 dn", screens[0]);
@@ -134,7 +131,7 @@ public class JobsUiTests
 	[Fact]
 	public void BackKeyAsksToQuitThenQuitsFromTheStartPage()
 	{
-		HostRun run = HostRun.Play(PLAY + "back\nframes 30\nscreen\npress btYes\nscreen\nback\nscreen\nquit\n");
+		HostRun run = HostRun.Play(INTRO + "back\nframes 30\nscreen\npress btYes\nscreen\nback\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Matches("btYes 1 up\\s+tfLabel \"YES\"\\s+btNo 1 up\\s+tfLabel \"NO\"\\s+mcPopupContent \\d+\\s+tfHelp1 \"Are you sure you want to quit the game\\?\"", screens[0]);
 		Assert.Contains("<mcStartpageClass>", screens[1]);
@@ -149,7 +146,7 @@ public class JobsUiTests
 	public void BackKeyClosesTheQuestionAndGoesBackAPage()
 	{
 		HostRun run = HostRun.Play("press btOptions\npress btCredits\nback\nscreen\nback\nscreen\n"
-			+ "press btShop\npress mcBuyDiamonds\nback\nscreen\n" + PLAY + "back\nframes 30\nback\nframes 30\nscreen\nquit\n");
+			+ "press btShop\npress mcBuyDiamonds\nback\nscreen\n" + INTRO + "back\nframes 30\nback\nframes 30\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Contains("<mcPanelPageClass>", screens[0]);
 		Assert.Contains("<mcStartpageClass>", screens[1]);
@@ -163,7 +160,7 @@ public class JobsUiTests
 	[Fact]
 	public void SoundSwitchIsSharedByTheOptionsAndTheIngameMenu()
 	{
-		HostRun run = HostRun.Play("press btOptions\npress btPauseSoundOn\npress mcButtonBack\n" + PLAY
+		HostRun run = HostRun.Play("press btOptions\npress btPauseSoundOn\npress mcButtonBack\n" + INTRO
 			+ "press btOptionsIngame\nscreen\npress btSoundOff\npress btHome\npress btOptions\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Contains("btSoundOff 1 up", screens[0]);
@@ -174,7 +171,7 @@ public class JobsUiTests
 	[Fact]
 	public void SkillsListScrollsWithinItsRows()
 	{
-		HostRun run = HostRun.Play(PLAY + "press btSkills\nscreen\ndrag 320 500 320 700\nframes 60\nscreen\n"
+		HostRun run = HostRun.Play(INTRO + "press btSkills\nscreen\ndrag 320 500 320 700\nframes 60\nscreen\n"
 			+ "drag 320 500 320 900\nframes 3\nscreen\nframes 90\nscreen\ndrag 320 300 320 0\nframes 90\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Equal(0, ListY(screens[0]));
@@ -217,7 +214,7 @@ public class JobsUiTests
 	[Fact]
 	public void NewsBadgeCapsAtTenCatchesUpAndGreysWhenEmpty()
 	{
-		HostRun run = HostRun.Play("native MCUtilsNewMessages 14 20\nscreen\n" + PLAY + "native MCUtilsNewMessages 2 2\n"
+		HostRun run = HostRun.Play("native MCUtilsNewMessages 14 20\nscreen\n" + INTRO + "native MCUtilsNewMessages 2 2\n"
 			+ "press btOptionsIngame\npress btHome\nscreen\nnative MCUtilsNewMessages 0 0\nscreen\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Contains("mcNewsCounter 10", screens[0]);
@@ -238,7 +235,7 @@ public class JobsUiTests
 	[Fact]
 	public void RatePromptAsksInALaterSessionAndRateEndsIt()
 	{
-		HostRun run = HostRun.Play(PLAY + Times(30, "tap 320 700\nframes 3\n") + "fall\nnative alertButtonClicked Rate\nfall\nquit\n",
+		HostRun run = HostRun.Play(INTRO + Times(30, "tap 320 700\nframes 3\n") + "fall\nnative alertButtonClicked Rate\nfall\nquit\n",
 			prefs: RateItSave(1));
 		Assert.Contains("Please rate it on the Play Store!\", [Later, Rate]", run.Errors);
 		Assert.Contains("error: the table stands still", run.Output);
@@ -252,7 +249,7 @@ public class JobsUiTests
 	[Fact]
 	public void RatePromptWaitsForASecondSessionAndADismissalPostponesIt()
 	{
-		string coins = PLAY + Times(30, "tap 320 700\nframes 3\n");
+		string coins = INTRO + Times(30, "tap 320 700\nframes 3\n");
 		HostRun first = HostRun.Play(coins + "quit\n", prefs: RateItSave(0));
 		Assert.DoesNotContain("Please rate it", first.Errors);
 		Assert.Equal("0", first.SavedValue("rip_shownCounter_"));

@@ -22,7 +22,6 @@
 //   Engine.SetScreen(w, h), Engine.Platform, Engine.Seed(n)
 //   Engine.Reset()                     forgets every object, time, input, prefs (in memory) and settings.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -252,19 +251,8 @@ namespace UnityEngine
 		internal static void CallLifecycle(MonoBehaviour b, string name)
 		{
 			MethodInfo m = Messaging.FindMethod(b.GetType(), name, 0);
-			if (m == null)
-				return;
-			try
-			{
-				object r = m.Invoke(b, null);
-				IEnumerator routine = r as IEnumerator;
-				if (routine != null)
-					b.StartCoroutine(routine);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-			}
+			if (m != null)
+				Messaging.Invoke(b, m, null);
 		}
 
 		// ---------------------------------------------------------------- awake / enable

@@ -105,9 +105,16 @@ namespace UnityEngine
 					Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + "\nCalling function " + name + " with no parameters but the function requires 1.");
 				return true;
 			}
+			Invoke(target, chosen, args);
+			return true;
+		}
+
+		// Calls the method; an IEnumerator result runs as a coroutine, an exception is logged and the frame goes on.
+		internal static void Invoke(MonoBehaviour target, MethodInfo method, object[] args)
+		{
 			try
 			{
-				object r = chosen.Invoke(target, args);
+				object r = method.Invoke(target, args);
 				IEnumerator routine = r as IEnumerator;
 				if (routine != null)
 					target.StartCoroutine(routine);
@@ -116,7 +123,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException ?? e);
 			}
-			return true;
 		}
 
 		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
