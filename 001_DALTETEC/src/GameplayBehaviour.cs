@@ -112,7 +112,7 @@ public class GameplayBehaviour : MonoBehaviour
 			if (holeTimer < 0f)
 			{
 				holeTimer = -1f;
-				mainlevel.SendMessage("StartHoleGameplay");
+				ActivateHoleGameplay();
 			}
 		}
 
@@ -446,7 +446,7 @@ public class GameplayBehaviour : MonoBehaviour
 			break;
 		case ItemBehaviour.ItemType.COIN_DOZER:
 			skill = PlayerAbilities.Abilities.DOZER_SPEED;
-			if (SlotMachineComponent.slotMachineActive || HoleGameplay.holeGameplayActive || DiscoBehaviour.discoGameplayActive)
+			if (IsModeActive())
 			{
 				PlayerProfile.posticipateDoubleDozer = true;
 			}
@@ -560,7 +560,7 @@ public class GameplayBehaviour : MonoBehaviour
 			PlayerAbilities.Instance.GetAbilityById(ability).ShowFeedback();
 			return;
 		}
-		if (SlotMachineComponent.slotMachineActive || HoleGameplay.holeGameplayActive || DiscoBehaviour.discoGameplayActive)
+		if (IsModeActive())
 		{
 			return;
 		}
@@ -583,11 +583,17 @@ public class GameplayBehaviour : MonoBehaviour
 		}
 	}
 
+	// The slot machine or a mini-game holds the table.
+	protected static bool IsModeActive()
+	{
+		return SlotMachineComponent.slotMachineActive || HoleGameplay.holeGameplayActive || DiscoBehaviour.discoGameplayActive;
+	}
+
 	protected bool IsFreeForTutorial()
 	{
 		return SlotInterface.Instance != null && SlotInterface.Instance.State == 1 && SlotInterface.Instance.currentPopup == null
 			&& !GetComponent<TutorialBehaviour>().isTutorialActive && !levelPassedSequence
-			&& !SlotMachineComponent.slotMachineActive && !HoleGameplay.holeGameplayActive && !DiscoBehaviour.discoGameplayActive
+			&& !IsModeActive()
 			&& FlyierManager.Instance.IsBigFlyierListEmpty();
 	}
 
