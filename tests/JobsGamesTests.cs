@@ -98,12 +98,12 @@ public class JobsGamesTests
 	}
 
 	// J17: 90 s into play the holes open; each coin pushed into one is a slot try; at the end the slot machine
-	// starts with them.
+	// starts with them; after that session the countdown runs again.
 	[Fact]
 	public void HoleGameTurnsCoinsInTheHolesIntoSlotTries()
 	{
 		HostRun run = HostRun.Play("press btPlay\nframes 2600\nscreen\nframes 150\nscreen\n" + Times(10, "fall\n") + "screen\n"
-			+ "frames 600\nscreen\nquit\n", prefs: Save());
+			+ "frames 600\nscreen\npress mcButtonCashIn\nframes 2750\nscreen\nquit\n", prefs: Save());
 		string[] screens = Screens(run);
 		Assert.DoesNotContain("mcCounter", screens[0]);
 		Assert.Contains("<mcSvolMinigameClass>", screens[1]);
@@ -114,8 +114,9 @@ public class JobsGamesTests
 		Assert.Contains("mcLeverHandle", screens[3]);
 		Assert.Contains("tfCounter \"" + won + "\"", screens[3]);
 		Assert.Contains("tfLabelValue \"" + 2 * won + "x\"", screens[3]);
-		Assert.Equal(won.ToString(), run.SavedValue("additionalSlotTries"));
-		Assert.Equal("True", run.SavedValue("isInSlotMachine"));
+		// Once that slot session is cashed in, the countdown runs again: 90 s later the holes open again.
+		Assert.Contains("<mcSvolMinigameClass>", screens[4]);
+		Assert.Contains("tfCounter \"0\"", screens[4]);
 	}
 
 	// J25: a disco coin reaching the tray starts the disco (a long player's skills make special coins common).

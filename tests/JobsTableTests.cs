@@ -368,16 +368,18 @@ public class JobsTableTests : IDisposable
 		Assert.Equal("1000,1,1", run.SavedValue("Ability_Coins for prize"));
 	}
 
-	// J4: after a restart the wallet, the level and the experience are as they were left, and the monument left on
-	// the table is back on it.
+	// J4: after a restart the wallet, the level and the experience are as they were left, the monument left on
+	// the table is back on it, and the play time is counted once.
 	[Fact]
 	public void ProgressAndTheMonumentOnTheTableSurviveARestart()
 	{
 		string prefs = Save(("levelsThreshold", 100), ("nextBuildingCounter", 1), ("playerLevel", 3), ("playerDiamonds", 7));
-		HostRun first = HostRun.Play(PLAY + "tap 320 700\n" + Times(5, "fall\n") + "screen\nquit\n", prefs: prefs);
+		HostRun first = HostRun.Play(PLAY + "tap 320 700\n" + Times(5, "fall\n") + "screen\nframes 300\npause\nquit\n", prefs: prefs);
 		string left = first.After("screen");
 		string monument = Regex.Match(File.ReadAllText(prefs), "\"(\\w+)_spawn\":\\s*\"True\"").Groups[1].Value;
 		Assert.NotEqual("", monument);
+		// The play time is saved on the pause and again on the quit, and counted once.
+		Assert.InRange(float.Parse(first.SavedValue("trk_totalTime")), 15f, 18f);
 		HostRun second = HostRun.Play(PLAY + "screen\n" + Times(31, "fall\n") + "quit\n", 2, prefs);
 		string back = Screens(second)[0];
 		foreach (string field in new[] { "tfCoins", "tfDiamond", "tfXPlevel", "tfComplete" })

@@ -251,8 +251,8 @@ public class FlyierManager : MonoBehaviour
 
 	private void Update()
 	{		
-	    // Matched by name, so every banner created with that class name is stopped while
-	    // svolazToHide stays set.
+	    // Matched by name: a banner of the hidden class is stopped, until CreateBigFlyier queues a
+	    // new banner of that class and clears svolazToHide.
 	    if (currentBigFlyier != null && currentBigFlyier.name == svolazToHide) StopFlyer();
 		
         if (currentBigFlyier != null && currentBigFlyier.currentFrame == currentBigFlyier.totalFrames)

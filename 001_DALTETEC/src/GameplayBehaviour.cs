@@ -675,6 +675,11 @@ public class GameplayBehaviour : MonoBehaviour
 	private void pauseHoleGameplayTimer(bool pause)
 	{
 		holeTimerPaused = pause;
+		// The slot session or disco that followed a hole game ended: the countdown starts again.
+		if (!pause && holeTimer < 0f && !HoleGameplay.holeWaitForActivation)
+		{
+			RestarHoleGameplayTimer();
+		}
 	}
 
 	////////////////////////////////////////////////////////////////////////////

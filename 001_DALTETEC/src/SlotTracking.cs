@@ -211,9 +211,10 @@ public class SlotTracking : MonoBehaviour
 
 	public void save()
 	{
-		// Adds the time since the session start to the running total without moving that start, so
-		// calling save twice in one session counts the same time twice.
+		// Adds the time since the session start to the running total and moves that start, so a
+		// second save in one session counts only the time since the first.
 		totalTime += TimeManager.Instance.MasterSource.TotalTime - sessionStartTime;
+		sessionStartTime = TimeManager.Instance.MasterSource.TotalTime;
 
 		EncryptedPlayerPrefs.SetFloat("trk_totalTime", totalTime);
 		EncryptedPlayerPrefs.SetInt("trk_coinsDropped", coinsDropped);
