@@ -229,6 +229,7 @@ public class GameplayBehaviour : MonoBehaviour
 		Vector3 position = new Vector3(tableLeftX + (tableRightX - tableLeftX) * across, dropHeight, dropNearZ + (dropFarZ - dropNearZ) * depth);
 
 		ItemBehaviour coin = SpawnItem(coinPrefab, ItemBehaviour.ItemType.COIN, position);
+		SlotDozerSoundManager.Instance.PlayCoinSound();
 		gameObject.SendMessage("NotifyDropCoin");
 
 		// With COINS_FOR_TRANSFORM percent the dropped coin becomes a special coin.
@@ -395,6 +396,7 @@ public class GameplayBehaviour : MonoBehaviour
 		}
 		tiltBarLevel = Mathf.Min(1f, tiltBarLevel + PlayerAbilities.Instance.GetAbility(PlayerAbilities.Abilities.COINS_FOR_TILT_LEVEL) / 100f);
 		UpdateTiltBar();
+		SlotDozerSoundManager.Instance.PlayTiltBarLevel(Mathf.FloorToInt(3f * tiltBarLevel));
 		if (tiltBarLevel >= 1f && !tiltTutorialAsked)
 		{
 			tiltTutorialAsked = true;
@@ -500,6 +502,7 @@ public class GameplayBehaviour : MonoBehaviour
 	private void ShakeMachine()
 	{
 		PushCoins(shakeForce);
+		SlotDozerSoundManager.Instance.PlayTiltShake(Mathf.FloorToInt(3f * tiltBarLevel));
 		tiltBarLevel = 0f;
 		UpdateTiltBar();
 		SlotDozerSoundManager.Instance.PlayShake();
@@ -656,6 +659,7 @@ public class GameplayBehaviour : MonoBehaviour
 
 	private void ActivateHoleGameplay()
 	{
+		SlotDozerSoundManager.Instance.PlayGenericSound("minigame");
 		mainlevel.SendMessage("StartHoleGameplay");
 	}
 

@@ -90,11 +90,6 @@ public class ItemBehaviour : MonoBehaviour
 		return type >= ItemType.PRIZE1 && type <= ItemType.PRIZE7;
 	}
 
-	public bool IsMonument()
-	{
-		return type >= ItemType.BIGBENG;
-	}
-
 	private void GainCoins(int coins, int xp)
 	{
 		// The double-XP boost doubles the experience of everything collected.

@@ -58,9 +58,4 @@ public class LateralWallsBehaviour : MonoBehaviour
 			SlotDozerSoundManager.Instance.PlayWallDown();
 		}
 	}
-
-	public bool AreWallsUp()
-	{
-		return wallsUp;
-	}
 }

@@ -225,6 +225,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
         }
         else
         {
+            SlotDozerSoundManager.Instance.PlayGenericSound("dropKo");
             if (!SlotInterface.Instance.isPopupOnScreen() && !SlotInterface.Instance.isRechargingMoney())
             {
                 showNoCoinsPopupCounter--;

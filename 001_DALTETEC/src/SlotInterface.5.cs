@@ -348,6 +348,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		if(this.gameplay.GetComponent<PlayerProfile>().GetPlayerCoins() < 10) {
 			if(!this.isBlinking) {
 				this.isBlinking = true;
+				SlotDozerSoundManager.Instance.PlayBlinkLoop();
 			}
 			this.blinkTimer -= currDT;
 			if(this.blinkTimer < 0f) {
@@ -357,6 +358,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 			}
 		} else if(this.isBlinking) {
 			this.isBlinking = false;
+			SlotDozerSoundManager.Instance.StopBlinkLoop();
 			this.mcCoinsBackground.visible = true;
 			this.mcCoinsBackStill.visible = false;
 		}

@@ -323,6 +323,7 @@ public class SlotMachineComponent : MonoBehaviour
 		if (lastWin > 0)
 		{
 			SlotDozerSoundManager.Instance.PlaySlotWin();
+			SlotDozerSoundManager.Instance.PlayGenericSound("win");
 			GameObject.FindGameObjectWithTag("SlotParticlesManager").SendMessage("PlayWinParticles");
 			ArrayList parameters = new ArrayList();
 			parameters.Add(lastWin);
@@ -332,6 +333,10 @@ public class SlotMachineComponent : MonoBehaviour
 			{
 				gameplay.GetComponent<AchievementsBehaviour>().AchievementEvent(AchievementsBehaviour.AchievementType.SLOT_M_COMBINATION);
 			}
+		}
+		else
+		{
+			SlotDozerSoundManager.Instance.PlayGenericSound("slot_buzz");
 		}
 		if (slotMachineTry <= 0)
 		{

@@ -13,13 +13,12 @@
 //   Engine.SetTouches(new Touch(id, pos, phase), ..)  touches for the next frame (pixels, origin bottom left);
 //   Engine.SetMouse(pos, held)         the mouse (kept until changed; a press shows as GetMouseButtonDown once);
 //   Engine.PressKey(key)               key down for the next frame;  SetAcceleration(v): accelerometer (kept);
-//   Engine.ClickGui(label)             GUI.Button(rect, label) returns true once in the next frame.
 //   Engine.Collide(hit, other)         OnCollisionEnter(Collision) to hit (collision.gameObject = other) and to other.
 //   Engine.Trigger(trigger, other)     OnTriggerEnter(Collider) to both, while the trigger's collider is enabled.
 //   Engine.PrefsPath                   the PlayerPrefs file; setting it loads the file (missing file: empty store).
 //   Engine.ResourcesPath               the Resources folder (default: 001_DALTETEC/Resources found above the
 //                                      working or program folder).
-//   Engine.SetScreen(w, h), Engine.Platform, Engine.Seed(n)
+//   Engine.Seed(n)                     fixes the random sequence.
 //   Engine.Reset()                     forgets every object, time, input, prefs (in memory) and settings.
 using System;
 using System.Collections.Generic;
@@ -74,18 +73,6 @@ namespace UnityEngine
 			Random.s_Random = new System.Random(seed);
 		}
 
-		internal static void SetScreen(int width, int height)
-		{
-			Screen.s_Width = width;
-			Screen.s_Height = height;
-		}
-
-		internal static RuntimePlatform Platform
-		{
-			get { return Application.s_Platform; }
-			set { Application.s_Platform = value; }
-		}
-
 		internal static string PrefsPath
 		{
 			get { return PlayerPrefs.s_Path; }
@@ -119,11 +106,6 @@ namespace UnityEngine
 		internal static void SetAcceleration(Vector3 acceleration)
 		{
 			Input.s_Acceleration = acceleration;
-		}
-
-		internal static void ClickGui(string label)
-		{
-			GUI.s_Clicks.Add(label);
 		}
 
 		// ---------------------------------------------------------------- physics stand-in
@@ -229,7 +211,6 @@ namespace UnityEngine
 			CallAll("OnGUI");
 			ProcessDestroys();
 			Input.EndFrame();
-			GUI.s_Clicks.Clear();
 		}
 
 		static bool IsRunning(MonoBehaviour b)
@@ -396,10 +377,6 @@ namespace UnityEngine
 			FixedStep = 1f / 30f;
 			Time.Reset();
 			Input.Reset();
-			GUI.s_Clicks.Clear();
-			Screen.s_Width = 640;
-			Screen.s_Height = 960;
-			Application.s_Platform = Application.DefaultPlatform;
 			Application.s_Quitting = false;
 			Random.s_Random = new System.Random();
 			PlayerPrefs.Reset();

@@ -14,11 +14,6 @@ namespace UnityEngine
 		{
 			get { return m_Text; }
 		}
-
-		public override string ToString()
-		{
-			return m_Text;
-		}
 	}
 
 	public static class Resources
