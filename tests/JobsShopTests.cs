@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -18,7 +17,7 @@ public class JobsShopTests
 			+ "press btButtonBack\npress btShop\nquit\n");
 		string[] screens = Screens(run);
 		Assert.Matches("btBuy_coins_0 1 up\\s+mcCoinDiamond 3\\s+instance\\d+ 1\\s+tfItemDescription \"25 free coins\"\\s+tfLabel \" \"", screens[0]);
-		Assert.Matches("btBuy_coins_5 1 up\\s+mcCoinDiamond 3\\s+instance\\d+ 6\\s+tfItemDescription \"4000 coins\"\\s+tfLabel \"---\"", screens[0]);
+		Assert.Matches("btBuy_coins_5 1 up\\s+mcCoinDiamond 3\\s+instance\\d+ 6\\s+tfItemDescription \"4000 coins\"\\s+tfLabel \"\\$19.99\"", screens[0]);
 		Assert.Contains("mcBuyCoins 3 dn", screens[0]);
 		Assert.DoesNotContain("mcSliderCursor", screens[0]);
 		Assert.Matches("btBuy_diamonds_5 1 up\\s+mcCoinDiamond 1\\s+instance\\d+ 6\\s+tfItemDescription \"1000 diamonds\"", screens[1]);
@@ -29,34 +28,29 @@ public class JobsShopTests
 		Assert.Equal("0", run.SavedValue("showRemoveAds"));
 	}
 
-	// J30: with billing and prices reported, a pack opens the store choice; Google fails, GetJar is cancelled,
-	// each with its popup and nothing given; a success (raised here only) gives the coins, and the cancel
-	// GetJar sends after it shows no aborted popup.
+	// J30: the store reports billing and its prices by itself; a pack asks the phone's buy dialog; Google fails,
+	// GetJar is cancelled, each with its popup and nothing given. A success (raised here only, in this process)
+	// gives the coins, and the cancel GetJar sends after it shows no aborted popup.
 	[Fact]
 	public void StorePurchaseEndsFailedOrCancelledAndOnlyATestRaisesSuccess()
 	{
+		HostRun run = HostRun.Play("press btShop\npress btBuy_coins_1\nnative getJarBuyWithGoogle\nscreen\npress btInApp\n"
+			+ "press btBuy_coins_1\nnative getJarBuyWithGetJar\nscreen\npress btInApp\nscreen\nquit\n");
+		string[] screens = Screens(run);
+		Assert.Equal(2, Count(run.Errors, "unityShowBuyDialog(100 coins, , $0.99)"));
+		Assert.Contains("GoogleIAB.purchaseProduct(com.norronor.slotdozer.purchase_coins_1)", run.Errors);
+		Assert.Matches("<mcPopupInAppPurchaseClass>.*\\s+mcPopupContent \\d+\\s+mcCoinDiamond 3\\s+instance\\d+ 2\\s+tfHelp1 \"The purchase failed. Please try again later.\"", screens[0]);
+		Assert.Contains("GetJar.BuyProduct(purchase_coins_1, 100 coins, 100 coins)", run.Errors);
+		Assert.Contains("tfHelp1 \"The purchase was cancelled.\"", screens[1]);
+		Assert.DoesNotContain("<mcPopup", screens[2]);
+		Assert.DoesNotContain("mcBtnAllScreen", screens[2]);
+		Assert.Equal("45", run.SavedValue("playerCoins"));
+		Assert.Equal("10", run.SavedValue("playerDiamonds"));
+
 		RulesScene.Fresh(Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N") + ".json"));
 		MainScene.Load();
 		Engine.Frames(30);
-		GoogleIABManager.RaiseBillingSupported();
-		List<GoogleSkuInfo> prices = new List<GoogleSkuInfo>();
-		foreach (Shop.ShopItem item in Shop.Instance.ShopItems)
-			if (item.value > 0f)
-				prices.Add(new GoogleSkuInfo { productId = Shop.PRODUCT_PREFIX + item.ProductName, title = item.name, description = item.description, price = "$" + item.value });
-		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), prices);
-
-		string google = RulesScene.Run("press btShop", "press btBuy_coins_1", "native getJarBuyWithGoogle", "screen");
-		Assert.Contains("unityShowBuyDialog(100 coins, , $0.99)", google);
-		Assert.Contains("GoogleIAB.purchaseProduct(com.norronor.slotdozer.purchase_coins_1)", google);
-		Assert.Matches("<mcPopupInAppPurchaseClass>.*\\s+mcPopupContent \\d+\\s+mcCoinDiamond 3\\s+instance\\d+ 2\\s+tfHelp1 \"The purchase failed. Please try again later.\"", google);
-		string getJar = RulesScene.Run("press btInApp", "native getJarBuyWithGetJar", "screen", "press btInApp", "native getJarDismiss", "screen");
-		Assert.Contains("GetJar.BuyProduct(purchase_coins_1, 100 coins, 100 coins)", getJar);
-		Assert.Contains("tfHelp1 \"The purchase was cancelled.\"", getJar);
-		string closed = getJar.Substring(getJar.LastIndexOf("> screen"));
-		Assert.DoesNotContain("<mcPopup", closed);
-		Assert.DoesNotContain("mcBtnAllScreen", closed);
-		Assert.Contains("tfCoins \"45\"", closed);
-
+		RulesScene.Run("press btShop", "press btBuy_coins_1");
 		ObjCDispatcher.Instance.Dispatch("getJarBuyWithGetJar", "");
 		GetJarAndroidManager.Instance.RaisePurchaseSucceeded("purchase_coins_1");
 		string bought = RulesScene.Run("frames 60", "screen");
@@ -76,8 +70,8 @@ public class JobsShopTests
 		Assert.Equal("45", run.SavedValue("playerCoins"));
 	}
 
-	// J32: the second tap with no coins opens the coin packs; the free one unlocks after 1.2 s, the paid ones
-	// wait for store prices that never come; the exit resumes play.
+	// J32: the second tap with no coins opens the coin packs with the store's prices; all unlock after 1.2 s (a paid
+	// one asks the phone's buy dialog); the exit resumes play.
 	[Fact]
 	public void OutOfCoinsThePopupOffersTheCoinPacks()
 	{
@@ -87,9 +81,9 @@ public class JobsShopTests
 		Assert.Contains("tfCoins \"0\"", screens[0]);
 		Assert.Contains("<mcPaytableAnimClass>", screens[0]);
 		Assert.Contains("You're out of coins!", screens[0]);
-		Assert.Matches("btBuy_coins_5 1 up\\s+mcCoinDiamond 3\\s+mcBuyCoinsShop 6\\s+tfItemDescription \"4000 coins\"\\s+tfLabel \"---\"\\s+mcLoader6", screens[0]);
-		Assert.DoesNotContain("mcLoader1", screens[0]);
-		Assert.Contains("error: no visible clip named btBuy_coins_1", run.Output);
+		Assert.Matches("btBuy_coins_5 1 up\\s+mcCoinDiamond 3\\s+mcBuyCoinsShop 6\\s+tfItemDescription \"4000 coins\"\\s+tfLabel \"\\$19.99\"", screens[0]);
+		Assert.DoesNotContain("mcLoader", screens[0]);
+		Assert.Contains("unityShowBuyDialog(100 coins, , $0.99)", run.Errors);
 		Assert.DoesNotContain("<mcPaytableAnimClass>", screens[1]);
 		Assert.Contains("<mcIngameClass>", screens[1]);
 	}

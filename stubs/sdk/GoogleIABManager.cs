@@ -1,14 +1,27 @@
 // Stand-in for the Google Play billing plugin's event manager: the store's answers arrive as these
 // static events, on a later frame, from a component on its own object (made on first use), as a
-// plugin's answers come back from the store. There is no store here: what GoogleIAB asks is answered
-// unpaid (see GoogleIAB). Only a test's own call raises a success, through the internal Raise methods.
+// plugin's answers come back from the store. The plugin starts with the app: billing is reported supported
+// on the frame after the game first listens for it. What GoogleIAB asks is answered unpaid (see GoogleIAB).
+// Only a test's own call raises a success (RaisePurchaseSucceeded).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class GoogleIABManager : MonoBehaviour
 {
-	public static event Action billingSupportedEvent;
+	public static event Action billingSupportedEvent
+	{
+		add
+		{
+			if(billingSupported == null)
+				Answer(() => {
+					if(billingSupported != null)
+						billingSupported();
+				});
+			billingSupported += value;
+		}
+		remove { billingSupported -= value; }
+	}
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
@@ -17,6 +30,7 @@ public class GoogleIABManager : MonoBehaviour
 	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
+	static Action billingSupported;
 	static GoogleIABManager instance;
 	static readonly Queue<Action> pending = new Queue<Action>();
 
@@ -35,11 +49,11 @@ public class GoogleIABManager : MonoBehaviour
 			pending.Dequeue()();
 	}
 
-	internal static void AnswerQueryInventory()
+	internal static void AnswerQueryInventory(List<GoogleSkuInfo> products)
 	{
 		Answer(() => {
 			if(queryInventorySucceededEvent != null)
-				queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+				queryInventorySucceededEvent(new List<GooglePurchase>(), products);
 		});
 	}
 
@@ -59,19 +73,7 @@ public class GoogleIABManager : MonoBehaviour
 		});
 	}
 
-	// for tests only: the store's successes
-	internal static void RaiseBillingSupported()
-	{
-		if(billingSupportedEvent != null)
-			billingSupportedEvent();
-	}
-
-	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
-	{
-		if(queryInventorySucceededEvent != null)
-			queryInventorySucceededEvent(purchases, skus);
-	}
-
+	// for tests only: the store's success
 	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
 	{
 		if(purchaseSucceededEvent != null)

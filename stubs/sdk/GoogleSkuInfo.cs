@@ -1,5 +1,5 @@
 // Stand-in for the Google Play billing plugin's product details (the list an inventory query returns;
-// Shop.SetInventory copies them onto its products). This device's store answers with none.
+// Shop.SetInventory copies them onto its products), from the store's catalogue in GoogleIAB.
 public class GoogleSkuInfo
 {
 	public string productId;
