@@ -1,7 +1,6 @@
 // Stand-in for the GetJar plugin's manager (a component on its own object, made on first use of
 // Instance). There is no GetJar account here: not logged in, no prices, and a purchase ends cancelled on
-// the next frame. Only a test's own call raises a success (RaisePurchaseSucceeded), and only a test logs
-// in (IsLogged's setter). Each call is logged.
+// the next frame. Only a test's own call raises a success (RaisePurchaseSucceeded). Each call is logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +13,6 @@ public class GetJarAndroidManager : MonoBehaviour
 
 	static GetJarAndroidManager instance;
 	readonly Queue<Action> pending = new Queue<Action>();
-	bool isLogged;
 
 	public static GetJarAndroidManager Instance
 	{
@@ -28,8 +26,7 @@ public class GetJarAndroidManager : MonoBehaviour
 
 	public bool IsLogged
 	{
-		get { return isLogged; }
-		internal set { isLogged = value; }
+		get { return false; }
 	}
 
 	public int? GetProductPrice(string productId)

@@ -2,7 +2,6 @@
 // static events, on a later frame, from a component on its own object (made on first use), as a
 // plugin's answers come back from the store. The plugin starts with the app: billing is reported supported
 // on the frame after the game first listens for it. What GoogleIAB asks is answered unpaid (see GoogleIAB).
-// Only a test's own call raises a success (RaisePurchaseSucceeded).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,12 +70,5 @@ public class GoogleIABManager : MonoBehaviour
 			if(consumePurchaseFailedEvent != null)
 				consumePurchaseFailedEvent(error);
 		});
-	}
-
-	// for tests only: the store's success
-	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if(purchaseSucceededEvent != null)
-			purchaseSucceededEvent(purchase);
 	}
 }
