@@ -38,8 +38,8 @@ static class RulesScene
 	}
 
 	// Destroys every object, so the singletons that live on objects (the abilities) let go of them, and gives the
-	// game's statics and the store's static events back as a new player's process starts with them, so the next
-	// scene builds its own.
+	// game's statics and the store's static events and pending answers back as a new player's process starts with
+	// them, so the next scene builds its own.
 	internal static void Clear()
 	{
 		foreach (GameObject go in Engine.s_Objects.ToArray())
@@ -50,6 +50,8 @@ static class RulesScene
 		foreach (FieldInfo field in typeof(GoogleIABManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 			if (typeof(System.Delegate).IsAssignableFrom(field.FieldType))
 				field.SetValue(null, null);
+			else if (field.GetValue(null) is System.Collections.Generic.Queue<System.Action> answers)
+				answers.Clear();
 	}
 
 	// The game in this process, where a test's own call may raise the store's success: runs host commands
