@@ -54,13 +54,16 @@ static class MainScene
 	}
 
 	// The paytable button's art holds the button itself, btPaytableTemp (the page takes it as child 0); a skill's
-	// progress bar has a frame a percent, so the upgrade's fill ends on its last frame, 100.
+	// progress bar has a frame a percent, so the upgrade's fill ends on its last frame, 100; the full-screen button
+	// that a popup puts over the stage is a screen-sized box, so a touch anywhere over the popup finds it.
 	static void SlotArt(DisplayObject o)
 	{
 		if (o.name == "btPaytable")
 			((MovieClip)o).addChild(DisplayObject.MakePlaceholder("btPaytableTemp", false));
 		else if (o.name == "mcShopBar")
 			((MovieClip)o).frameCount = 100;
+		else if (o is MovieClip && ((MovieClip)o).symbol == "mcButtonAllScreenClass")
+			o.SetSize(640f, 960f);
 	}
 
 	static GameObject Obj(string name, string tag, GameObject parent)

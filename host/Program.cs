@@ -1,7 +1,8 @@
 // The start: plays Unity's part for the game. It loads the main scene (MainScene.cs), runs frames and
 // reads commands, one a line, from the file given as argument or from stdin ('#' starts a comment):
 //   frames N              run N frames (30 a second)
-//   press NAME            mouse down, up and click on the topmost visible clip of that name
+//   press NAME            mouse down, up and click on the topmost visible clip of that name (none under a
+//                         visible mcBtnAllScreen, the full-screen button of a popup, which a touch can't pass)
 //   tap X Y               a touch at a screen point
 //   drag X1 Y1 X2 Y2      a touch moved from one point to another over a few frames
 //   drag NAME X2 Y2       the same from the topmost visible clip of that name, which gets the mouse down
@@ -14,6 +15,7 @@
 //   pause | resume        OnApplicationPause(true) / (false)
 //   screen                print the visible display tree: names, frames and labels, texts, where a plain
 //                         container (a scrolled list, the help pages) stands
+//   table                 print the pusher's z and each item on the table: its kind and position (x y z)
 //   quit                  OnApplicationQuit, save, exit (the end of the input ends the program without it)
 // Screen points are pixels of the 640x960 screen, origin bottom left, as Unity's touches are.
 // Usage: dotnet run --project host -- [--prefs FILE] [--seed N] [COMMAND_FILE]
@@ -100,6 +102,7 @@ static class Program
 				case "pause": Engine.Pause(true); break;
 				case "resume": Engine.Pause(false); Engine.Frames(3); break;
 				case "screen": Print(MovieClipOverlayCameraBehaviour.instance.stage, 0); break;
+				case "table": Table(); break;
 				case "quit": Engine.Quit(); return false;
 				default: Console.WriteLine("error: unknown command " + w[0]); break;
 			}
@@ -108,10 +111,15 @@ static class Program
 		{
 			Console.WriteLine("error: bad arguments for " + w[0]);
 		}
+		// An exception in the game's code is logged, as Unity logs it, and the run goes on.
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 		return true;
 	}
 
-	// The phone delivers a native callback as a message; an exception in its handler is logged, as Unity logs it.
+	// The phone delivers a native callback as a message.
 	static void Native(string name, string param)
 	{
 		// The news service's new-messages event carries here what it holds ("UNREAD TOTAL"): the binding reports it.
@@ -121,14 +129,7 @@ static class Program
 			DALTETEC.Norronor.MCUtilsBindings.s_Unread = int.Parse(counts[0]);
 			DALTETEC.Norronor.MCUtilsBindings.s_Total = int.Parse(counts[1]);
 		}
-		try
-		{
-			ObjCDispatcher.Instance.Dispatch(name, param);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		ObjCDispatcher.Instance.Dispatch(name, param);
 		Engine.Frames(3);
 	}
 
@@ -208,11 +209,14 @@ static class Program
 	static DisplayObject Find(string name)
 	{
 		DisplayObject clip = Topmost(MovieClipOverlayCameraBehaviour.instance.stage, name);
-		if (clip == null)
-			Console.WriteLine("error: no visible clip named " + name);
-		return clip;
+		if (clip != null && clip.name == name)
+			return clip;
+		Console.WriteLine("error: no visible clip named " + name + (clip != null ? " above mcBtnAllScreen" : ""));
+		return null;
 	}
 
+	// The search stops at a visible mcBtnAllScreen (the full-screen button a popup puts over the stage), as a touch
+	// does: what lies under it can't be reached.
 	static DisplayObject Topmost(DisplayObject o, string name)
 	{
 		if (!o.visible || !o.mouseEnabled)
@@ -225,7 +229,7 @@ static class Program
 				if (found != null)
 					return found;
 			}
-		return o.name == name ? o : null;
+		return o.name == name || o.name == "mcBtnAllScreen" ? o : null;
 	}
 
 	// The physics stand-in: the pusher shoves the oldest item on the table off the front edge, keeping its x,
@@ -257,6 +261,18 @@ static class Program
 			item.transform.position = new Vector3(p.x, p.y, FRONT_EDGE_Z);
 		Engine.Collide(GameObject.Find("LostCoinCollider"), item);
 		Engine.Frames(3);
+	}
+
+	// The table as the physics stand-in holds it: the pusher's z, then each item on it (oldest first), its kind and position.
+	static void Table()
+	{
+		Console.WriteLine("pusher z " + GameObject.Find("dozer").transform.position.z.ToString("0.00", CultureInfo.InvariantCulture));
+		foreach (GameObject go in Engine.s_Objects)
+			if (go.activeInHierarchy && go.GetComponent<ItemBehaviour>() != null)
+			{
+				Vector3 p = go.transform.position;
+				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "item {0} {1:0.00} {2:0.00} {3:0.00}", go.GetComponent<ItemBehaviour>().type, p.x, p.y, p.z));
+			}
 	}
 
 	static bool Over(GameObject hole, GameObject item)

@@ -90,7 +90,7 @@ public class JobsGamesTests
 		Assert.Contains("mcBuyDiamonds 3 dn", screens[4]);
 		Assert.Equal("0", run.SavedValue("playerDiamonds"));
 
-		HostRun away = HostRun.Play("press btPlay\nframes 150\n" + PULL + "press mcBtnAllScreen\nframes 30\nscreen\nquit\n", prefs: SlotSave(1, 1));
+		HostRun away = HostRun.Play("press btPlay\nframes 150\n" + PULL + "tap 100 900\nframes 30\nscreen\nquit\n", prefs: SlotSave(1, 1));
 		Assert.DoesNotContain("mcButtonAnotherTry", away.After("screen"));
 		Assert.Contains("mcShakeBar", away.After("screen"));
 		Assert.Equal("False", away.SavedValue("isInSlotMachine"));
