@@ -107,7 +107,7 @@ static class Program
 				default: Console.WriteLine("error: unknown command " + w[0]); break;
 			}
 		}
-		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+		catch (Exception e) when (BadArguments(e))
 		{
 			Console.WriteLine("error: bad arguments for " + w[0]);
 		}
@@ -117,6 +117,17 @@ static class Program
 			Debug.LogException(e);
 		}
 		return true;
+	}
+
+	// An index or number error that the host's own reading of the command threw, not the game.
+	static bool BadArguments(Exception e)
+	{
+		if (!(e is IndexOutOfRangeException || e is FormatException))
+			return false;
+		foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace(e).GetFrames())
+			if (frame.GetMethod().DeclaringType.Assembly != typeof(int).Assembly)
+				return frame.GetMethod().DeclaringType.Assembly == typeof(Program).Assembly;
+		return false;
 	}
 
 	// The phone delivers a native callback as a message.
