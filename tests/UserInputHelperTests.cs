@@ -12,7 +12,7 @@ public class UserInputHelperTests
 	// Two sized clips side by side on the stage, with no parent in common but the stage.
 	static List<string> Setup(out UserInputHelper helper)
 	{
-		Engine.Reset();
+		RulesScene.Fresh();
 		Stage stage = new Stage();
 		List<string> seen = new List<string>();
 		foreach (string name in new[] { "left", "right" })
