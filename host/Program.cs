@@ -21,6 +21,7 @@
 // Usage: dotnet run --project host -- [--prefs FILE] [--seed N] [COMMAND_FILE]
 //   --prefs: the saved game (default prefs.json in the current folder); --seed: a fixed random sequence.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using pumpkin.display;
@@ -254,8 +255,8 @@ static class Program
 			if (!bridge.activeSelf)
 				hole = bridge;
 		GameObject item = null;
-		foreach (GameObject go in Engine.s_Objects)
-			if (go.activeInHierarchy && go.GetComponent<ItemBehaviour>() != null && (item == null || Over(hole, go) && !Over(hole, item)))
+		foreach (GameObject go in ItemsOnTable())
+			if (item == null || Over(hole, go) && !Over(hole, item))
 				item = go;
 		if (item == null || Time.timeScale == 0f)
 		{
@@ -274,16 +275,21 @@ static class Program
 		Engine.Frames(3);
 	}
 
+	// The items on the table (every active object with an ItemBehaviour), oldest first.
+	internal static List<GameObject> ItemsOnTable()
+	{
+		return Engine.s_Objects.FindAll(go => go.activeInHierarchy && go.GetComponent<ItemBehaviour>() != null);
+	}
+
 	// The table as the physics stand-in holds it: the pusher's z, then each item on it (oldest first), its kind and position.
 	static void Table()
 	{
 		Console.WriteLine("pusher z " + GameObject.Find("dozer").transform.position.z.ToString("0.00", CultureInfo.InvariantCulture));
-		foreach (GameObject go in Engine.s_Objects)
-			if (go.activeInHierarchy && go.GetComponent<ItemBehaviour>() != null)
-			{
-				Vector3 p = go.transform.position;
-				Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "item {0} {1:0.00} {2:0.00} {3:0.00}", go.GetComponent<ItemBehaviour>().type, p.x, p.y, p.z));
-			}
+		foreach (GameObject go in ItemsOnTable())
+		{
+			Vector3 p = go.transform.position;
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "item {0} {1:0.00} {2:0.00} {3:0.00}", go.GetComponent<ItemBehaviour>().type, p.x, p.y, p.z));
+		}
 	}
 
 	static bool Over(GameObject hole, GameObject item)

@@ -55,15 +55,10 @@ public class JobsTableTests : IDisposable
 		RulesScene.Run("press btPlay", "frames 150");
 	}
 
-	static List<GameObject> Items()
-	{
-		return Engine.s_Objects.Where(go => go.activeInHierarchy && go.GetComponent<ItemBehaviour>() != null).ToList();
-	}
-
 	// The oldest item on the table, made of that type, is pushed over the middle of the tray.
 	static void Collect(ItemBehaviour.ItemType type)
 	{
-		GameObject item = Items()[0];
+		GameObject item = Program.ItemsOnTable()[0];
 		item.GetComponent<ItemBehaviour>().type = type;
 		item.transform.position = new Vector3(0f, 0f, item.transform.position.z);
 		RulesScene.Run("fall");
@@ -263,9 +258,9 @@ public class JobsTableTests : IDisposable
 		Table();
 		Collect(ItemBehaviour.ItemType.COIN_XP);
 		Assert.Contains("tfComplete \"11/100\"", RulesScene.Run("screen"));
-		int items = Items().Count;
+		int items = Program.ItemsOnTable().Count;
 		Collect(ItemBehaviour.ItemType.COIN_RAIN);
-		Assert.Equal(items + 9, Items().Count);
+		Assert.Equal(items + 9, Program.ItemsOnTable().Count);
 		Collect(ItemBehaviour.ItemType.COIN_TILT);
 		Assert.Equal("4 gh 4", Bar(RulesScene.Run("screen")));
 		Collect(ItemBehaviour.ItemType.COIN_SLOT);

@@ -12,12 +12,9 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal const RuntimePlatform DefaultPlatform = RuntimePlatform.WindowsPlayer;
-		internal static RuntimePlatform s_Platform = DefaultPlatform;
-
 		public static RuntimePlatform platform
 		{
-			get { return s_Platform; }
+			get { return RuntimePlatform.WindowsPlayer; }
 		}
 
 		// No browser here: the request is logged.

@@ -127,17 +127,14 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		internal static int s_Width = 640;
-		internal static int s_Height = 960;
-
 		public static int width
 		{
-			get { return s_Width; }
+			get { return 640; }
 		}
 
 		public static int height
 		{
-			get { return s_Height; }
+			get { return 960; }
 		}
 	}
 
