@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DALTETEC.Core.FSM;
 using DALTETEC.UI;
@@ -126,9 +127,9 @@ public class Ability {
 
 	public void UpdateNextLevelProgress() {
 
-		// The items needed grow with level, e.g. level 3 with increment 5 needs 15; level 0 would
-		// give 0.
-		nextLevelProgress = level * (float)incrementUpgradeItems;
+		// The items needed start at the base count on level 1 and grow by the increment on each
+		// level, e.g. level 3 with base 5 and increment 5 needs 15.
+		nextLevelProgress = baseUpgradeItems + (level - 1) * (float)incrementUpgradeItems;
 		
 	}
 
@@ -176,9 +177,9 @@ public class Ability {
 	}
 
 	public void SaveAbility(){
-		// The values are written with the current culture's float format and read back with
-		// float.Parse, so the file depends on the separator settings matching.
-		EncryptedPlayerPrefs.SetString("Ability_" + name, value + "," + level + "," + progress);
+		// The values are written and read in the invariant float format, so a decimal comma of
+		// the device's locale never meets the commas between them.
+		EncryptedPlayerPrefs.SetString("Ability_" + name, value.ToString(CultureInfo.InvariantCulture) + "," + level.ToString(CultureInfo.InvariantCulture) + "," + progress.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public void LoadAbility(){
@@ -186,9 +187,9 @@ public class Ability {
 
 		if(savedStats != string.Empty){
 			string[] stats = savedStats.Split(',');
-			value = float.Parse(stats[0]);
-			level = float.Parse(stats[1]);
-			progress = float.Parse(stats[2]);
+			value = float.Parse(stats[0], CultureInfo.InvariantCulture);
+			level = float.Parse(stats[1], CultureInfo.InvariantCulture);
+			progress = float.Parse(stats[2], CultureInfo.InvariantCulture);
 			UpdateNextLevelProgress();
 			upgradeCost = ComputeUpgradeCost();
 

@@ -85,7 +85,7 @@ public class ColliderBehaviour : MonoBehaviour
                 theCollision.gameObject.SendMessage("OnCollected");
             } else {
                 theCollision.gameObject.SendMessage("OnLost");
-                gameplay.SendMessage("OnCoinGained");
+                gameplay.SendMessage("OnCoinLost");
             }
             // The coin is always destroyed here, even when the hole branch above already sent a
             // destroy for it.

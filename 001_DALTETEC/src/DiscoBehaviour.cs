@@ -55,8 +55,8 @@ public class DiscoBehaviour : MonoBehaviour, LoadDataInterface
     }
 
     /// <summary>
-    /// Starts or restarts the bonus. A pending beat from an earlier run is cancelled first, so only
-    /// one beat chain drives the coins. The list is kept by reference, and coins destroyed later
+    /// Starts or restarts the bonus. A pending beat and light swap from an earlier run are cancelled
+    /// first, so only one chain of each runs. The list is kept by reference, and coins destroyed later
     /// are skipped as null entries.
     /// </summary>
     public void StartDiscoGameplay(List<GameObject> listOfCoins)
@@ -64,6 +64,10 @@ public class DiscoBehaviour : MonoBehaviour, LoadDataInterface
         if (delayedCallController != null)
         {
             delayedCallController.cancel = true;
+        }
+        if (swapLightsController != null)
+        {
+            swapLightsController.cancel = true;
         }
         // With N beats configured, coins get N pushes: SingleBeat counts down before acting and
         // stops when the count reaches -1.

@@ -288,10 +288,16 @@ public class FlyierManager : MonoBehaviour
 
 	/// <summary>
 	/// Removes the current banner without starting the next one and without running the
-	/// end-of-banner actions.
+	/// end-of-banner popups.
 	/// </summary>
 	public void KillNextBigFlyier()
 	{
+		// An ability-up banner cut off here no longer holds the buttons and shortcuts.
+		if (abilityUpFlyier != null && abilityUpFlyier == currentBigFlyier)
+		{
+			abilityUpFlyier = null;
+			SlotInterface.Instance.DisableButtons(false);
+		}
 		if (currentBigFlyier != null)
 		{
 			currentBigFlyier.stop();

@@ -353,7 +353,7 @@ public class GameplayBehaviour : MonoBehaviour
 	/// <summary>
 	/// Sent for an item that fell off a side (ColliderBehaviour's "lost" branch).
 	/// </summary>
-	private void OnCoinGained()
+	private void OnCoinLost()
 	{
 		SlotDozerSoundManager.Instance.PlayGenericSound("coinOff");
 	}

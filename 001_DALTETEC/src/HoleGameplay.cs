@@ -167,6 +167,8 @@ public class HoleGameplay : MonoBehaviour, LoadDataInterface, SaveInterface {
 
 		holeGameplayActive = false;
 		ActivateSmallColliders( false );
+		// The end timer of a run still going is cancelled, so it cannot stop the game a second time.
+		if ( endGameplayController != null ) endGameplayController.cancel = true;
 		endGameplayController = null;
 		blocks[0].active = true;
 		blocks[1].active = true;

@@ -226,6 +226,8 @@ public class InputManager : MonoBehaviour
 						}
 						else {						
 						scrollerLastMousePos = touchMousePos;
+						// The Moved case measures the move from here.
+						scrPrevPos = touch.position;
 						startFromButton = true;
 						}
 					}
@@ -435,12 +437,12 @@ public class InputManager : MonoBehaviour
 								Vector2 bottomRight = behaviour.InputBottomRight;
 								float yb2 = bottomRight.y;
 								
-								float norm = mousePos.x / SlotInterface.Instance.ScreenWidth - 0.5f;
-								float btnTop = yb2 - SlotInterface.Instance.ScreenHeight * 0.043f;
+								float norm = mousePos.x / Screen.width - 0.5f;
+								float btnTop = yb2 - Screen.height * 0.043f;
 								// A coin drop is accepted only within the screen width, no more
 								// than 4.3% of screen height below the input area's bottom edge,
 								// and not in the bottom 90 px.
-								if (Mathf.Abs(norm) <= 0.5f && mousePos.y >= btnTop && mousePos.y < SlotInterface.Instance.ScreenHeight - 90f) {
+								if (Mathf.Abs(norm) <= 0.5f && mousePos.y >= btnTop && mousePos.y < Screen.height - 90f) {
 									ArrayList parms = new ArrayList();
 									parms.Add(mousePos.x);
 									// The y value is clamped up to the input area's bottom, so a
@@ -458,8 +460,8 @@ public class InputManager : MonoBehaviour
 			}
 		}
 		
-		// The touch path repeats the mouse logic on the release of the first touch. It works in
-		// device pixels instead of logical units.
+		// The touch path repeats the mouse logic on the release of the first touch, in device
+		// pixels as well.
 		if(Input.touchCount > 0 && !isSelectingUI) {
 			Touch input = UnityEngine.Input.GetTouch(0);
 			if (input.phase == TouchPhase.Ended) {

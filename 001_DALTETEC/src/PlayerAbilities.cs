@@ -180,9 +180,8 @@ public class PlayerAbilities : MonoBehaviour, SaveInterface
             var coin_name = selectedList.GetKeyAt(i);
             var coinType = GetItemTypeFromString(coin_name);
             var coinsPresent = gameplay.GetComponent<GameplayBehaviour>().GetHowManyCoins(coinType);
-            // Only a count of exactly 1 removes the coin. A type with 0 or 2+ on the table stays
-            // eligible.
-            if (coinsPresent == 1)
+            // A type already on the table is removed; only types with none there stay eligible.
+            if (coinsPresent >= 1)
             {
                 coinsList.deleteAt(i);
             }

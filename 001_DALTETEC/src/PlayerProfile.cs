@@ -491,7 +491,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
     private void ChangeDiamondToCoins()
     {
         // Test che i diamanti non siano <0
-        if (CurrentDiamonds > 0)
+        if (CurrentDiamonds >= 10)
         {
             // Current cap in diamonds first
             SlotLogger.Instance.LogDiamondsCap((int)PlayerAbilities.Instance.GetAbility(PlayerAbilities.Abilities.MAX_PLAYER_COINS));

@@ -234,7 +234,7 @@ public class SlotDozerSoundManager: MonoBehaviour {
     {
         discoSource.clip = discoLoop;
         discoSource.loop = true;
-        discoSource.audio.volume = 1f;
+        discoSource.volume = 1f;
         // The loop is configured even when sounds are off, so a later PlaySource call would use
         // this clip.
         if (SoundsManager.Instance.SoundsActive) SoundsManager.Instance.PlaySource(discoSource);
@@ -249,7 +249,7 @@ public class SlotDozerSoundManager: MonoBehaviour {
     {
         blinkSource.clip = noMoney;
         blinkSource.loop = true;
-        blinkSource.audio.volume = 1f;
+        blinkSource.volume = 1f;
         if (SoundsManager.Instance.SoundsActive) SoundsManager.Instance.PlaySource(blinkSource);
     }
 
@@ -408,23 +408,25 @@ public class SlotDozerSoundManager: MonoBehaviour {
 	}
 
 	public void SetSoundsActive(bool value){
-		isSoundsMute = value;
+		isSoundsMute = !value;
 	}
 
 	public void SetMusicActive(bool value){
-		isMusicMute = value;
+		isMusicMute = !value;
 	}
 
 	public bool isSoundsActive(){
-		return isSoundsMute;
+		return !isSoundsMute;
 	}
 
 	public bool isMusicActive(){
-		return isMusicMute;
+		return !isMusicMute;
 	}
 
 	public void muteMusic(){
 		isMusicMute = true;
+		// A fade-in still running would raise the volume again.
+		fadeIn = false;
 		// This silences the menu music without stopping it, so isPlaying stays true.
 		interfaceOffgame.volume = 0;
 	}

@@ -561,7 +561,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		{
 			if(this.noCoins)
 			{
-				if(currentPopup.type != PopupType.Waiting)
+				if(currentPopup == null || currentPopup.type != PopupType.Waiting)
 				{
 					this.noCoins = false;
 					DestroyCurrentPopup();

@@ -164,9 +164,9 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		this.SetupButtonGlow( this.btOptionsIngame, false );
 		this.btIngameShop = (MovieClip)this.mcIngamePage.getChildByName( "btShop" );
 		this.SetupButton( this.btIngameShop, string.Empty );
-		// This overrides the visibility set from SoundsManager just above, and with the opposite
-		// sense: the button showing is the one that switches the current state.
-		if(SlotDozerSoundManager.Instance.isSoundsActive()) {
+		// This overrides the visibility set from SoundsManager just above with the mute state of
+		// the sound buttons: while sounds are muted, the "off" button shows.
+		if(!SlotDozerSoundManager.Instance.isSoundsActive()) {
 			this.btSoundOn.visible = false;
 			this.btSoundOff.visible = true;
 		} else {

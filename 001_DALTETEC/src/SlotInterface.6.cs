@@ -27,8 +27,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 				this.counterCoinsSoundTimer = TimeManager.Instance.MasterSource.TotalTime;
 			}
 			// The coins are only added to the profile here, in one call with the full delta. Until
-			// then the profile still holds the old total. The text keeps whatever the last step
-			// showed.
+			// then the profile still holds the old total. The text is then rewritten from the
+			// profile, as the diamond count does.
 			if (this.counterCoinsTimer < 0f)
 			{
 				// Resetting both fields to -1 stops the count and makes isRechargingMoney false
@@ -36,6 +36,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 				this.counterCoinsTimer = -1f;
 				this.counterCoinsStart = -1f;
 				this.gameplay.SendMessage("AddCoins", this.counterCoinsToAdd);
+				_textfield.text = this.gameplay.GetComponent<PlayerProfile>().GetPlayerCoins().ToString();
 				SlotDozerSoundManager.Instance.StopCounterSound();
 			}
 		}
@@ -62,9 +63,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			{
 				this.counterDiamondsTimer = -1f;
 				this.counterDiamondsStart = -1f;
-				// This sends counterDiamondsEnd, which is the start value plus toAdd, not the
-				// delta alone.
-				this.gameplay.SendMessage("AddDiamonds", this.counterDiamondsEnd);
+				this.gameplay.SendMessage("AddDiamonds", this.counterDiamondsToAdd);
 				_textfield.text = this.gameplay.GetComponent<PlayerProfile>().GetPlayerDiamonds().ToString();
 				SlotDozerSoundManager.Instance.StopCounterSound();
 			}
@@ -200,9 +199,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		this.counterDiamondsStart = (float)this.gameplay.GetComponent<PlayerProfile>().GetPlayerDiamonds();
 		this.counterDiamondsEnd = (int)this.counterDiamondsStart + toAdd;
-		// counterDiamondsToAdd holds the end total, so the per-step amount below is based on that
-		// total. For example, 10 held plus 5 gives 15/20 = 0.75 per step.
-		this.counterDiamondsToAdd = this.counterDiamondsEnd;
+		// As for coins, the per-step amount is toAdd / 20. For example, 5 diamonds give 0.25 per
+		// step.
+		this.counterDiamondsToAdd = toAdd;
 		this.counterDiamondsTimer = 1f;
 		this.diamondsToAddPerFrame = (float)this.counterDiamondsToAdd / (this.counterDiamondsTimer / 0.05f);
 		this.counterDiamondsSoundTimer = TimeManager.Instance.MasterSource.TotalTime;
@@ -243,8 +242,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public bool IsTouchOverScroller(Vector2 position)
 	{
-		// The scroller band starts 230 units below the shop's y and spans the full screen width.
-		return this.CheckPositionInsideArea(position, new Rect(0f, this.mcShop.y + 230f, (float)this.ScreenWidth, this.mcShop.y + 230f + 585f));
+		// The scroller band starts 230 units below the shop's y, is 585 high and spans the full
+		// screen width.
+		return this.CheckPositionInsideArea(position, new Rect(0f, this.mcShop.y + 230f, (float)this.ScreenWidth, 585f));
 	}
 
 	public void SetGlowTimer()

@@ -407,7 +407,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	public void UpdateShopPrizes()
 	{
 		pricesReceived = true;
-		if(scroller != null)
+		// Only the shop page's scroller holds buy buttons; the skills page has its own.
+		if(scroller != null && State == (int)Pages.Shop)
 		{
 			List<Shop.ShopItem> items;
 

@@ -253,7 +253,7 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 		// leaves the stage.
 		for (int i = 0; i < 3; i++) {
 			MovieClip prizeRow = trophies[i*3].parent.parent as MovieClip;
-			mcStats.removeChild(prizeRow);
+			mcStats.getChildByName<MovieClip>("mcTabContainer").removeChild(prizeRow);
 		}
 		
 		prevPage = (int)CurrentPage.TROPHIES_PAGE;

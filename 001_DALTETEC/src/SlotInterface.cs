@@ -492,8 +492,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		mcButtonAllScreen.name = "mcBtnAllScreen";
 		SetupButton(mcButtonAllScreen, string.Empty, false);
 
-		// A missing Preloader counts as no billing support. Line 542 later reads
-		// Preloader.Instance without a null check.
+		// A missing Preloader counts as no billing support, and the news counts are then kept
+		// here.
 		billingSupported = Preloader.Instance!=null ? Preloader.Instance.IsBillingSupported : false;
 		if(!billingSupported)
 		{
@@ -566,7 +566,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			Instance.ShowAllScreenButton(false); 
 		});
 
-		newsIntegration = Preloader.Instance.NewsIntegration;
+		newsIntegration = Preloader.Instance != null ? Preloader.Instance.NewsIntegration : new SlotNewsIntegration();
 
 		
 		if(goToStartPage)

@@ -221,9 +221,8 @@ public partial class SlotInterface : UIController
 				tabSprite.x 			= 0;
 				tabSprite.y				= vInitTabPosition + (upCounter - 1) * vTabDistance;
 				
-				// The tab is named after the item at index upCounter - 1, not the item at u, so
-				// from the third item on the tab name and its first item are different entries.
-				tabSprite.name 			= shopList[upCounter-1].id;
+				// The tab is named after its first item, the one at u.
+				tabSprite.name 			= shopList[u].id;
 				
 				buttonDn = (MovieClip[])tabSprite.userData;
 				
@@ -683,9 +682,8 @@ public partial class SlotInterface : UIController
 
         mcButtonRestorePurchases.visible = false;
 
-		// The button shown is the one that switches to the other state. While sound is on, the
-		// "off" button is visible.
-		if (SlotDozerSoundManager.Instance.isSoundsActive())
+		// The button shown tells the state: while sound is muted, the "off" button is visible.
+		if (!SlotDozerSoundManager.Instance.isSoundsActive())
 		{
 			btPauseSoundOn.visible 		= false;
 			btPauseSoundOff.visible 	= true;
@@ -696,7 +694,7 @@ public partial class SlotInterface : UIController
 			btPauseSoundOff.visible = false;
 		}
 		
-		if (SlotDozerSoundManager.Instance.isMusicActive())
+		if (!SlotDozerSoundManager.Instance.isMusicActive())
 		{
 			btPauseMusicOn.visible 	= false;
 			btPauseMusicOff.visible = true;

@@ -227,6 +227,8 @@ public class SpecialEffectsManager : MonoBehaviour {
 
 			case SLOT_MACHINE :
 				gameObject.AddComponent<CountDownTimer>().Init(SLOT_MACHINE, .2f, "SwitchBlink", effectsDictionary["neonline019"]);
+				// StopAllEffects clears this flag too, as for the bulbs below.
+				effectsEnable["neonline019"] = true;
 				break;
 
 			case BULB :
@@ -418,8 +420,8 @@ public class SpecialEffectsManager : MonoBehaviour {
 	/// until its enable flag is false.
 	/// </summary>
 	protected void SwitchBlink(Object parameter) {
-		// Objects without an enable entry, such as neonline019 and walls_winlights, never stop
-		// through this check.
+		// Objects without an enable entry, such as walls_winlights, never stop through this check;
+		// neonline019 gets its entry when its blink starts.
 		if(effectsEnable.ContainsKey((parameter as GameObject).name) && effectsEnable[(parameter as GameObject).name] == false) {
 			(parameter as GameObject).active = false;
 			return;

@@ -135,6 +135,10 @@ public class SwiperSWF {
 		pagesContainer.getChildAt(0).x = initPos;
 
 		swipeTarget = new Vector2(-singlePageWidth * (pageIdx - 1), 0);
+		// As after a swipe, pages more than two page widths from where they will rest are hidden.
+		for(int i = 0; i < pagesContainer.numChildren; i++) {
+			pagesContainer.getChildAt(i).visible = Mathf.Abs(swipeTarget.x + singlePageWidth * i) <= singlePageWidth * 2;
+		}
 		
 		Activate(true);
 		
@@ -148,6 +152,10 @@ public class SwiperSWF {
 		pagesContainer.getChildAt(0).x = initPos;
 
 		swipeTarget = new Vector2(-singlePageWidth * (pageIdx - 1), 0);
+		// As after a swipe, pages more than two page widths from where they will rest are hidden.
+		for(int i = 0; i < pagesContainer.numChildren; i++) {
+			pagesContainer.getChildAt(i).visible = Mathf.Abs(swipeTarget.x + singlePageWidth * i) <= singlePageWidth * 2;
+		}
 
 		Activate(true);
 

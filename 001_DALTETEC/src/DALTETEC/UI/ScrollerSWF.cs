@@ -135,6 +135,13 @@ namespace DALTETEC.UI
                 {
                     elem.SetScissorRect(name, realScrollArea);
                 }
+                foreach (Button btn in buttons.Values)
+                {
+                    foreach (UIElement elem in btn.Elements)
+                    {
+                        elem.SetScissorRect(name, realScrollArea);
+                    }
+                }
 
                 // The scissor rects are set from value first, then the limits are recomputed and
                 // the current offset is pulled into the new overscroll range.
@@ -320,6 +327,13 @@ namespace DALTETEC.UI
 
         public void Update(float dt, bool isMovingUnderMouse = false)
         {
+            // Until a visible element is added, totalArea is still the empty-union sentinel and
+            // would give infinite limits, so there is nothing to move yet.
+            if (totalArea.xMax < totalArea.xMin)
+            {
+                return;
+            }
+
             // offsetRect is the resting range of offset. yMin puts the content's bottom on the
             // view's bottom and yMax puts its top on the view's top; a 0..300 view over 0..800
             // content gives -500..0.

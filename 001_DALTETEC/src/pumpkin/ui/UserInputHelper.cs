@@ -69,11 +69,11 @@ namespace pumpkin.ui
 						{
 							handleMouseInputState(pos, true, i);
 						}
-						else if (touch.phase == TouchPhase.Ended)
+						else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 						{
 							handleMouseInputState(pos, false, i);
-							// Dropped after release so the next touch at this index starts with no
-							// hover or press record.
+							// Dropped after release or cancel so the next touch at this index starts
+							// with no hover or press record.
 							m_InputState.Remove(i);
 						}
 					}
