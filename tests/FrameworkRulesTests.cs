@@ -117,4 +117,16 @@ public class FrameworkRulesTests : IDisposable
 		Engine.Frames(300);
 		Assert.Empty(lights.log);
 	}
+
+	[Fact]
+	public void EmptyScrollerStaysAtRestUntilItHoldsAnElement()
+	{
+		ScrollerSWF scroller = new ScrollerSWF(null, "list", new Rect(0f, 0f, 640f, 300f), 100f, 0f);
+		scroller.Update(1f / 30f);
+		pumpkin.display.MovieClip row = new pumpkin.display.MovieClip("Flash/slotdozer.swf:row");
+		row.SetSize(640f, 100f);
+		scroller.AddElement("tab0", row);
+		scroller.Update(1f / 30f);
+		Assert.Equal(Vector2.zero, scroller.Offset);
+	}
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game's own classes: the slot machine's pay table, the shop's catalogue and grants, the registries.
+// The game's own classes: the slot machine's pay table, the shop's catalogue and grants, the registries; in a
+// returning player's game, what the screen cannot show (skills saved, the hole game's end, lights, sounds).
 public class GameRulesTests : IDisposable
 {
 	public GameRulesTests()
@@ -143,5 +146,66 @@ public class GameRulesTests : IDisposable
 		Recorder late = RulesScene.Obj("late").AddComponent<Recorder>();
 		Assert.Equal(new[] { "init", "load:-1" }, early.log);
 		Assert.Equal(new[] { "init", "load:-1" }, late.log);
+	}
+
+	[Fact]
+	public void SkillSavedUnderADecimalCommaLocaleReadsBack()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			JobsTableTests.Table(("Ability_Dozer speed", "1.1,2,3"));
+			Assert.Equal(1.1f, PlayerAbilities.Instance.GetAbility(PlayerAbilities.Abilities.DOZER_SPEED));
+			PlayerAbilities.Instance.GetAbilityById(PlayerAbilities.Abilities.DOZER_SPEED).SaveAbility();
+			Assert.Equal("1.1,2,3", EncryptedPlayerPrefs.GetString("Ability_Dozer speed", ""));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	// Quitting to the menu stops a hole game at once; the 15 s end timer of that run must not end the next one.
+	[Fact]
+	public void HoleGameStoppedAtOnceIsNotEndedAgainByItsOldTimer()
+	{
+		JobsTableTests.Table();
+		HoleGameplay hole = GameObject.FindGameObjectWithTag("LevelTag").GetComponent<HoleGameplay>();
+		hole.StartHoleGameplayFast();
+		Engine.Frames(90);
+		hole.StopHoleGameplayFast();
+		hole.StartHoleGameplayFast();
+		Engine.Frames(435);
+		Assert.True(HoleGameplay.holeGameplayActive);
+	}
+
+	// A slot session's lights end with a stop-all; the next session's neon blinks again.
+	[Fact]
+	public void SlotNeonBlinksAgainAfterAStopAll()
+	{
+		JobsTableTests.Table();
+		GameObject neon = GameObject.Find("neonline019");
+		SpecialEffectsManager.Instance.StartEffectsByEvent("slotmachine");
+		Engine.Frames(10);
+		SpecialEffectsManager.Instance.StopAllEffects();
+		SpecialEffectsManager.Instance.StartEffectsByEvent("slotmachine");
+		bool[] seen = Enumerable.Range(0, 60).Select(i => { Engine.Frame(); return neon.active; }).Skip(15).Distinct().ToArray();
+		Assert.Equal(2, seen.Length);
+	}
+
+	// Music muted while it fades in stays silent, also when the disco and low-coins loops start.
+	[Fact]
+	public void MutedMusicStaysSilentThroughItsFadeAndTheOtherLoops()
+	{
+		JobsTableTests.Table();
+		SlotDozerSoundManager sounds = SlotDozerSoundManager.Instance;
+		AudioSource music = sounds.gameObject.GetComponents<AudioSource>()[0];
+		sounds.PlayInterfaceLoop();
+		sounds.muteMusic();
+		Engine.Frames(30);
+		sounds.PlayDiscoLoop();
+		sounds.PlayBlinkLoop();
+		Assert.Equal(0f, music.volume);
 	}
 }

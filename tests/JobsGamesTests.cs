@@ -174,6 +174,7 @@ public class JobsGamesTests
 
 	// J24, J28: an upgrade fills the bar, takes the diamonds, raises the level and its price and shows the
 	// ability-up popup; without enough diamonds the question comes up and "later" leaves everything as it was.
+	// The first visit with a skill in progress explains the page in two tips.
 	[Fact]
 	public void SkillUpgradeSpendsDiamondsAndRaisesTheLevel()
 	{
@@ -195,6 +196,11 @@ public class JobsGamesTests
 		Assert.Equal("2", run.SavedValue("playerDiamonds"));
 		Assert.Equal("39,2,0", run.SavedValue("Ability_Slot Probability"));
 		Assert.Equal("30,1,0", run.SavedValue("Ability_Coins for bonus"));
+
+		string[] tips = Screens(HostRun.Play("press btPlay\nframes 100\npress btSkills\nframes 60\nscreen\ntap 320 500\nframes 60\nscreen\nquit\n",
+			prefs: Save(6, ("Ability_Coins for bonus", "30,1,2"))));
+		Assert.Contains("tfHelp1 \"Collect special coins to fill your skills.\"", tips[0]);
+		Assert.Contains("tfHelp1 \"Spend diamonds to upgrade a skill right away.\"", tips[1]);
 	}
 
 	// J34: all seven skills at level 2 complete the first abilities achievement, reported once and saved.

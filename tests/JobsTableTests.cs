@@ -47,9 +47,9 @@ public class JobsTableTests : IDisposable
 	}
 
 	// In this process, for what the screen cannot show (the pusher, the items): a returning player in the game.
-	static void Table()
+	internal static void Table(params (string key, object value)[] values)
 	{
-		RulesScene.Fresh(Save(("levelsThreshold", 100)));
+		RulesScene.Fresh(Save(values.Prepend(("levelsThreshold", 100)).ToArray()));
 		MainScene.Load();
 		Engine.Frames(30);
 		RulesScene.Run("press btPlay", "frames 150");
@@ -251,7 +251,7 @@ public class JobsTableTests : IDisposable
 	}
 
 	// J23: special coins in the tray: the XP coin gives 10 more experience, the rain coin 10 coins on the table,
-	// the tilt coin a full tilt bar, the slot coin starts the slot machine.
+	// the tilt coin a full tilt bar, the slot coin starts the slot machine, also after a session cashed in.
 	[Fact]
 	public void SpecialCoinsTakeTheirEffects()
 	{
@@ -263,6 +263,9 @@ public class JobsTableTests : IDisposable
 		Assert.Equal(items + 9, Program.ItemsOnTable().Count);
 		Collect(ItemBehaviour.ItemType.COIN_TILT);
 		Assert.Equal("4 gh 4", Bar(RulesScene.Run("screen")));
+		Collect(ItemBehaviour.ItemType.COIN_SLOT);
+		Assert.Contains("<mcSvolSlotMachineClass>", RulesScene.Run("frames 60", "screen"));
+		RulesScene.Run("frames 150", "press mcButtonCashIn", "frames 90");
 		Collect(ItemBehaviour.ItemType.COIN_SLOT);
 		Assert.Contains("<mcSvolSlotMachineClass>", RulesScene.Run("frames 60", "screen"));
 	}

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -11,5 +12,18 @@ public class StartTests
 		Assert.Contains("<mcStartpageClass>", screen);
 		Assert.Contains("btPlay", screen);
 		Assert.DoesNotContain("Exception", run.Errors);
+	}
+
+	// The main scene launched alone, without the loader scene's object, starts on the start page too.
+	[Fact]
+	public void GameStartsWithoutTheLoaderScene()
+	{
+		RulesScene.Fresh();
+		MainScene.Load();
+		Engine.DestroyNow(GameObject.Find("Preloader"));
+		string screen = RulesScene.Run("frames 30", "screen");
+		RulesScene.Clear();
+		Assert.Contains("<mcStartpageClass>", screen);
+		Assert.DoesNotContain("Exception", screen);
 	}
 }

@@ -54,4 +54,14 @@ public class UserInputHelperTests
 		Assert.Contains("left:mouseDown", seen);
 		Assert.DoesNotContain(seen, s => s.EndsWith(":click"));
 	}
+
+	[Fact]
+	public void CancelledTouchReleasesItsClipAndTheNextTouchPresses()
+	{
+		List<string> seen = Setup(out UserInputHelper helper);
+		Touch(helper, 50f, TouchPhase.Began);
+		Touch(helper, 50f, TouchPhase.Canceled);
+		Touch(helper, 250f, TouchPhase.Began);
+		Assert.Equal(new[] { "left:mouseDown", "left:mouseUp", "left:click", "right:mouseDown" }, seen);
+	}
 }
