@@ -292,14 +292,14 @@ public class FlyierManager : MonoBehaviour
 	/// </summary>
 	public void KillNextBigFlyier()
 	{
-		// An ability-up banner cut off here no longer holds the buttons and shortcuts.
-		if (abilityUpFlyier != null && abilityUpFlyier == currentBigFlyier)
-		{
-			abilityUpFlyier = null;
-			SlotInterface.Instance.DisableButtons(false);
-		}
 		if (currentBigFlyier != null)
 		{
+			// An ability-up banner cut off here no longer holds the buttons and shortcuts.
+			if (abilityUpFlyier == currentBigFlyier)
+			{
+				abilityUpFlyier = null;
+				SlotInterface.Instance.DisableButtons(false);
+			}
 			currentBigFlyier.stop();
 			redFlyiersList.Remove(currentBigFlyier);
             stage.removeChild(currentBigFlyier);

@@ -135,10 +135,7 @@ public class SwiperSWF {
 		pagesContainer.getChildAt(0).x = initPos;
 
 		swipeTarget = new Vector2(-singlePageWidth * (pageIdx - 1), 0);
-		// As after a swipe, pages more than two page widths from where they will rest are hidden.
-		for(int i = 0; i < pagesContainer.numChildren; i++) {
-			pagesContainer.getChildAt(i).visible = Mathf.Abs(swipeTarget.x + singlePageWidth * i) <= singlePageWidth * 2;
-		}
+		ShowPagesNearTarget();
 		
 		Activate(true);
 		
@@ -152,10 +149,7 @@ public class SwiperSWF {
 		pagesContainer.getChildAt(0).x = initPos;
 
 		swipeTarget = new Vector2(-singlePageWidth * (pageIdx - 1), 0);
-		// As after a swipe, pages more than two page widths from where they will rest are hidden.
-		for(int i = 0; i < pagesContainer.numChildren; i++) {
-			pagesContainer.getChildAt(i).visible = Mathf.Abs(swipeTarget.x + singlePageWidth * i) <= singlePageWidth * 2;
-		}
+		ShowPagesNearTarget();
 
 		Activate(true);
 
@@ -164,6 +158,15 @@ public class SwiperSWF {
 		}
 	}
 	
+	/// <summary>
+	/// As after a swipe, pages more than two page widths from where they will rest are hidden.
+	/// </summary>
+	protected void ShowPagesNearTarget() {
+		for(int i = 0; i < pagesContainer.numChildren; i++) {
+			pagesContainer.getChildAt(i).visible = Mathf.Abs(swipeTarget.x + singlePageWidth * i) <= singlePageWidth * 2;
+		}
+	}
+
 	public void Update() {
 		easeStartTime += TimeManager.Instance.MasterSource.DeltaTime;
 		float easeDur = 2f;
