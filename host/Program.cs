@@ -49,7 +49,7 @@ static class Program
 				commands = args[i];
 		}
 		Engine.PrefsPath = Path.GetFullPath(prefs);
-		Engine.ResourcesPath = Path.Combine(RepoFolder(), "001_DALTETEC", "Resources");
+		Engine.ResourcesPath = Path.Combine(RepoFolder(), "Resources");
 		// A phone lying face up.
 		Engine.SetAcceleration(new Vector3(0f, 0f, -1f));
 		MainScene.Load();

@@ -14,7 +14,7 @@ static class RulesScene
 		Clear();
 		Engine.Reset();
 		Engine.Seed(1);
-		Engine.ResourcesPath = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(testFile)), "001_DALTETEC", "Resources");
+		Engine.ResourcesPath = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(testFile)), "Resources");
 		Engine.PrefsPath = prefsPath;
 	}
 

@@ -16,7 +16,7 @@
 //   Engine.Collide(hit, other)         OnCollisionEnter(Collision) to hit (collision.gameObject = other) and to other.
 //   Engine.Trigger(trigger, other)     OnTriggerEnter(Collider) to both, while the trigger's collider is enabled.
 //   Engine.PrefsPath                   the PlayerPrefs file; setting it loads the file (missing file: empty store).
-//   Engine.ResourcesPath               the Resources folder (default: 001_DALTETEC/Resources found above the
+//   Engine.ResourcesPath               the Resources folder (default: the Resources folder found above the
 //                                      working or program folder).
 //   Engine.Seed(n)                     fixes the random sequence.
 //   Engine.Reset()                     forgets every object, time, input, prefs (in memory) and settings.

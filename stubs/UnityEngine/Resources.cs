@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Resources.Load from the Resources folder (001_DALTETEC/Resources, or the folder
+// Stands in for the Unity engine: Resources.Load from the Resources folder (the one at the top of the checkout, or the folder
 // the host sets through Engine.ResourcesPath) and TextAsset. A file of that name with any extension comes back as
 // a TextAsset; any other asset type comes back as a blank placeholder of that type (the art is missing).
 using System;
@@ -34,7 +34,7 @@ namespace UnityEngine
 		{
 			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 			{
-				string candidate = Path.Combine(d.FullName, "001_DALTETEC", "Resources");
+				string candidate = Path.Combine(d.FullName, "Resources");
 				if (Directory.Exists(candidate))
 					return candidate;
 			}
