@@ -450,7 +450,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		// Preload has empty enter, exec and exit handlers, so it works as an idle state until a
 		// real page is set.
 		DALTETEC.Core.FSM.Object<UIController, int>.Function emptyFunc = delegate(UIController self, float time) {};
-		// States must be added before State is assigned at line 545. Otherwise the transition
+		// States must be added before State is assigned below. Otherwise the transition
 		// finds no handlers.
 		AddState(Preload, emptyFunc, emptyFunc, emptyFunc);
 
