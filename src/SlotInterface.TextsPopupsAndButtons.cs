@@ -71,9 +71,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	// callback for coins earned from the coins service
 	private void onCoinsServiceReward(string param)
 	{
-		int result = 0;
-		if (int.TryParse(param, out result))
-			gameplay.SendMessage("AddCoins", result);
+		int coins = 0;
+		if (int.TryParse(param, out coins))
+			gameplay.SendMessage("AddCoins", coins);
 	}
 
 	//Called when the InApp popup is closed.
@@ -100,25 +100,25 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			socialNotificationActive = true;
 			currentNotificationType = type;
 			
-			string table = string.Empty;
+			string message = string.Empty;
 			switch(type)
 			{
 			case NotificationType.LEVEL_PASSED:
 				// Only LEVEL_PASSED puts the player level into the text; any other type leaves the
 				// text empty.
-				table = SOCIAL_EXP_TEXT_1 + " " + gameplay.GetComponent<PlayerProfile>().GetPlayerLevel() + " " +
+				message = SOCIAL_EXP_TEXT_1 + " " + gameplay.GetComponent<PlayerProfile>().GetPlayerLevel() + " " +
 						SOCIAL_EXP_TEXT_2 + " " + SOCIAL_COMMON_TEXT;
 				break;
 			case NotificationType.MONUMENT:
-				table = SOCIAL_TROPHY_TEXT + SOCIAL_COMMON_TEXT;
+				message = SOCIAL_TROPHY_TEXT + SOCIAL_COMMON_TEXT;
 				break;
 			case NotificationType.ALL_MONUMENT:
-				table = SOCIAL_ALL_TROPHIES_TEXT + SOCIAL_COMMON_TEXT;
+				message = SOCIAL_ALL_TROPHIES_TEXT + SOCIAL_COMMON_TEXT;
 				break;
 			}
 			
-			PopupSocial p = new PopupSocial (PopupType.Social, table, BUTTON_CONTINUE_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1);
-			p.Show();
+			PopupSocial popup = new PopupSocial (PopupType.Social, message, BUTTON_CONTINUE_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1);
+			popup.Show();
 		}
 		else
 		{
@@ -248,8 +248,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		this.processing = false;
 		this.processingPopupActive = true;
-		PopupWaiting p = new PopupWaiting (PopupType.Waiting, this.WAITING_PURCHASE_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1);
-		p.Show();
+		PopupWaiting popup = new PopupWaiting (PopupType.Waiting, this.WAITING_PURCHASE_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1);
+		popup.Show();
 	}
 	
 	// purchase aborted popup
@@ -258,8 +258,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		this.currentShopButtonPressed = null;
 		this.processing = false;
 		DestroyCurrentPopup();
-		PopupInAppPurchase p = new PopupInAppPurchase (PopupType.InAppPurchase, this.ABORTED_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, foundPurchasing, foundPurchasing.category, foundPurchasing.type);
-		p.Show();
+		PopupInAppPurchase popup = new PopupInAppPurchase (PopupType.InAppPurchase, this.ABORTED_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, foundPurchasing, foundPurchasing.category, foundPurchasing.type);
+		popup.Show();
 	}
 	
 	// purchase failed popup
@@ -268,8 +268,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		this.currentShopButtonPressed = null;
 		this.processing = false;
 		DestroyCurrentPopup();
-		PopupInAppPurchase p = new PopupInAppPurchase (PopupType.InAppPurchase, this.FAILED_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, foundPurchasing, foundPurchasing.category, foundPurchasing.type);
-		p.Show();
+		PopupInAppPurchase popup = new PopupInAppPurchase (PopupType.InAppPurchase, this.FAILED_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, foundPurchasing, foundPurchasing.category, foundPurchasing.type);
+		popup.Show();
 	}
 	
 	// purchase success popup
@@ -282,8 +282,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			this.ShowPurchaseFailedPopup();
 			return;
 		}
-		PopupInAppPurchase p = new PopupInAppPurchase (PopupType.InAppPurchase, this.SUCCESSFUL_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, res, res.category, res.type);
-		p.Show();
+		PopupInAppPurchase popup = new PopupInAppPurchase (PopupType.InAppPurchase, this.SUCCESSFUL_PURCHASE_TEXT, BUTTON_OK_TEXT, new Vector2(Instance.ScreenWidth*0.5f, Instance.ScreenHeight*0.5f), -1, res, res.category, res.type);
+		popup.Show();
 	}
 	
 	/// <summary>
