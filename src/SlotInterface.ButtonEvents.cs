@@ -210,8 +210,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
             case "btFreeCoins":
                 // The first free-coins press asks first if a video may be shown; the stored flag
                 // makes every later press go straight to the free coins.
-                int btnClicksN = EncryptedPlayerPrefs.GetInt("showVideoFlag", 0);
-                if(btnClicksN == 0)
+                int storedVideoFlag = EncryptedPlayerPrefs.GetInt("showVideoFlag", 0);
+                if(storedVideoFlag == 0)
                 {
                     // showVideoFlag marks the open popup as the video question, so btYes/btNo
                     // handle it before any other popup state.
