@@ -183,7 +183,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	}
 
 	private void OnStartExit(UIController self, float time) {
-		prevPage = 0;
+		prevPage = StartPage;
 		stage.removeChild(mcStartpage);
 	}
 
