@@ -62,9 +62,9 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		this.mcButtonCashInAnim.gotoAndStop( 1 );
 		this.mcButtonCashInAnim.visible = true;
 		MovieClip btAdIngame = (MovieClip)((MovieClip)this.mcCoinsBackground.getChildByName( "mcDiamBgAnim" )).getChildByName( "btPlusIngame" );
-		MovieClip otherBtPlusIngame = (MovieClip)((MovieClip)this.mcDiamondsBackground.getChildByName( "mcDiamBgAnim" )).getChildByName( "btPlusIngame" );
+		MovieClip btDiamondsPlusIngame = (MovieClip)((MovieClip)this.mcDiamondsBackground.getChildByName( "mcDiamBgAnim" )).getChildByName( "btPlusIngame" );
 		this.SetupButton( btAdIngame, string.Empty );
-		this.SetupButton( otherBtPlusIngame, string.Empty );
+		this.SetupButton( btDiamondsPlusIngame, string.Empty );
 		this.mcIngameBar = (MovieClip)this.mcIngameHeaders.getChildByName( "mcLevelBar" );
 		this.tfXPlevel = (TextField)this.mcIngameBar.getChildByName( "tfXPlevel" );
 		this.tfComplete = (TextField)this.mcIngameBar.getChildByName( "tfComplete" );
@@ -76,7 +76,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		this.tfComplete.text = this.playerProf.GetPlayerLevelProgress().ToString() + "/" + this.playerProf.GetPlayerLevelThreshold().ToString();
 		// The level bar clip frame is the level progress in percent, for example 30 of 120 gives
 		// frame 25. A threshold of 0 would produce a non-finite float here.
-		int perc = (int)(this.playerProf.GetPlayerLevelProgress() / ( float )this.playerProf.GetPlayerLevelThreshold() * 100);
+		int perc = (int)(this.playerProf.GetPlayerLevelProgress() / this.playerProf.GetPlayerLevelThreshold() * 100);
 		this.mcIngameBar.gotoAndStop( perc );
 		this.mcArrowSlotAnim = (MovieClip)this.mcIngamePage.getChildByName( "mcArrowSlotAnim" );
 		this.mcArrowSlotAnim.visible = false;
@@ -194,8 +194,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		// Only a stored "False" plays the welcome flyer. It then writes "True" so the welcome is
 		// not shown again, and blocks input while the flyer plays. Every other value shows the
 		// tap-here tutorial instead.
-		bool flag = EncryptedPlayerPrefs.GetString( "welcome_web", "True" ) == "False";
-		if(flag) {
+		if(EncryptedPlayerPrefs.GetString( "welcome_web", "True" ) == "False") {
 			SlotDozerSoundManager.Instance.PlayGenericSound( "welcome" );
 			InputManager.disableInputs = true;
 			FlyierManager.Instance.CreateBigFlyier( "mcSvolazGoodLuckClass", false );
@@ -211,7 +210,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		}
 		FlyierManager.Instance.ShowLastFlyier();
 		if(this.showHideGlow) {
-			ShowGlowButton( true, 1, this.glowSubPosIndex );
+			ShowGlowButton( true, (int)MAIN_HUD_BUTTON.BUTTON_SETTINGS, this.glowSubPosIndex );
 		}
 		if(this.showHideSkillGlow) {
 			this.SetupButtonGlow( this.btSkillsIngame, true );
@@ -231,8 +230,8 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 
 	public void UpdateScore()
 	{
-		TextField percentageText = this.mcIngameBar.getChildByName<TextField>( "tfEXP" );
-		percentageText.text = this.playerProf.GetPlayerScore().ToString();
+		TextField expText = this.mcIngameBar.getChildByName<TextField>( "tfEXP" );
+		expText.text = this.playerProf.GetPlayerScore().ToString();
 		this.PlayStarAnim();
 	}
 
@@ -253,15 +252,15 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		}
 		// Normalised drag distance: 0 at the point where the touch began, 1 after dragging the
 		// full handle travel in screen pixels. It is not clamped here, so values below 0 or above
-		// 1 reach the stick scaling. With coords (100, 400) and a touch at y 250, lc is 0.5.
-		float lc = (ScreenYPos - this.leverScreenCoords.x) / (this.leverScreenCoords.y - this.leverScreenCoords.x);
-		float newLeverHandlerY = this.leverStartEnd.x + lc * (this.leverStartEnd.y - this.leverStartEnd.x);
+		// 1 reach the stick scaling. With coords (100, 400) and a touch at y 250, pullPerc is 0.5.
+		float pullPerc = (ScreenYPos - this.leverScreenCoords.x) / (this.leverScreenCoords.y - this.leverScreenCoords.x);
+		float newLeverHandlerY = this.leverStartEnd.x + pullPerc * (this.leverStartEnd.y - this.leverStartEnd.x);
 		this.mcLeverHandler.y = Mathf.Clamp( newLeverHandlerY, this.leverStartEnd.x, this.leverStartEnd.y );
-		this.UpdateLeverStickPosition( lc );
+		this.UpdateLeverStickPosition( pullPerc );
 		// Past 95% of the travel the pull counts as done. The handle stops listening for presses
 		// and springs back upward. The slot gets the end-of-input message, and the lever hides
 		// after about one second.
-		if(lc > 0.95f) {
+		if(pullPerc > 0.95f) {
 			this.leverPulled = true;
 			this.leverAnimationDir = -1;
 			this.leverPrevFrame = 1;
@@ -298,8 +297,8 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		UpdateInAppPopupsAndLogics( time );
 		// The coin timer clip frame follows the refill progress in percent. It is only changed
 		// when it differs, so the clip is not restarted every frame.
-		int percentage = ( int )( (float)this.gameplay.GetComponent<PlayerProfile>().GetNextCoinPercentage() * 100 );
-		if(( int )this.mcIngameCoinTimer.currentFrame != percentage) {
+		int percentage = ( int )( this.gameplay.GetComponent<PlayerProfile>().GetNextCoinPercentage() * 100 );
+		if(this.mcIngameCoinTimer.currentFrame != percentage) {
 			this.mcIngameCoinTimer.gotoAndStop( percentage );
 		}
 		// The timers use -1 as their idle value. When one crosses zero it is parked at -1, so its
@@ -345,7 +344,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		// Under 10 coins, the animated and still coin backgrounds swap every 0.2 s. The still one
 		// carries the coin click listeners. Once the coins reach 10 or more, the animated
 		// background is restored.
-		if(this.gameplay.GetComponent<PlayerProfile>().GetPlayerCoins() < 10) {
+		if(this.gameplay.GetComponent<PlayerProfile>().GetPlayerCoins() < LOW_COIN_THRESHOLD) {
 			if(!this.isBlinking) {
 				this.isBlinking = true;
 				SlotDozerSoundManager.Instance.PlayBlinkLoop();
@@ -428,7 +427,7 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 		gameplay.SendMessage( "pauseHoleGameplayTimer", true );
 		gameplay.SendMessage( "pauseGame" );
 		InputManager.disableInputs = true;
-		this.prevPage = 1;
+		this.prevPage = IngamePage;
 		stage.removeChild( this.mcAnimHand );
 		stage.removeChild( this.mcIngamePage );
 		if(DiscoBehaviour.discoGameplayActive) {
@@ -486,12 +485,12 @@ public partial class SlotInterface : DALTETEC.UI.UIController, LoadDataInterface
 
 	public bool CheckSocialPopupMoment()
 	{
-		bool flag = true;
+		bool isRightMoment = true;
 		// Social popups only appear when no mini-game, notification, tutorial, big flyer or popup
 		// is active.
 		if(DiscoBehaviour.discoGameplayActive || HoleGameplay.holeGameplayActive || SlotMachineComponent.slotMachineActive || Instance.IsSocialNotificationsActive() || this.gameplay.GetComponent<TutorialBehaviour>().isTutorialActive || !FlyierManager.Instance.IsBigFlyierListEmpty() || this.currentPopup != null) {
-			flag = false;
+			isRightMoment = false;
 		}
-		return flag;
+		return isRightMoment;
 	}
 }
