@@ -74,27 +74,27 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		if (this.buttonsWGlowActive.Count > 0)
 		{
-			float num = 0f;
-			// The scale swings between 0.84 and 1.16 at 14 rad/s of the given time. num stays 0,
-			// so there is no phase offset.
-			float num2 = 1f + Mathf.Sin((time - num) * 14f) * 0.16f;
-			foreach (MovieClip movieClip in this.buttonsWGlowActive)
+			float phaseOffset = 0f;
+			// The scale swings between 0.84 and 1.16 at 14 rad/s of the given time. phaseOffset
+			// stays 0, so there is no phase offset.
+			float scale = 1f + Mathf.Sin((time - phaseOffset) * 14f) * 0.16f;
+			foreach (MovieClip button in this.buttonsWGlowActive)
 			{
 				// Once this button sets the slower, smaller swing (0.9 to 1.1), that value also
 				// stays for any buttons later in the list during this call.
-				if (movieClip.name == "mcButtonAnotherTry")
+				if (button.name == "mcButtonAnotherTry")
 				{
-					num2 = 1f + Mathf.Sin((time - num) * 9f) * 0.1f;
+					scale = 1f + Mathf.Sin((time - phaseOffset) * 9f) * 0.1f;
 				}
-				movieClip.scaleX = num2;
-				movieClip.scaleY = num2;
+				button.scaleX = scale;
+				button.scaleY = scale;
 			}
 		}
 	}
 
 	public void PlayStarAnim()
 	{
-		if (this.State == 1 && this.mcStarScoreAnim != null && !this.mcStarScoreAnim.isPlaying)
+		if (this.State == IngamePage && this.mcStarScoreAnim != null && !this.mcStarScoreAnim.isPlaying)
 		{
 			this.mcStarScoreAnim.gotoAndPlay(1);
 			// Each call registers the "end_animation" callback again.
@@ -104,7 +104,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopStarAnim(CEvent evt)
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
 			this.mcStarScoreAnim.gotoAndStop(1);
 		}
@@ -112,7 +112,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void PlayCoinGainedAnim()
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
 			if (this.mcCoinsBackground != null && !this.mcCoinsBackground.isPlaying)
 			{
@@ -122,7 +122,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 				this.mcCoinsBackground.addFrameScript(10, new MovieClipPlayer.FrameCallback(this.StopCoinGainedAnim));
 			}
 		}
-		else if (this.State == 9 && this.mcCoinsBackground != null && !this.mcCoinsBackground.isPlaying)
+		else if (this.State == TrophiesPage && this.mcCoinsBackground != null && !this.mcCoinsBackground.isPlaying)
 		{
 			this.mcCoinsBackground.gotoAndPlay(1);
 			this.mcCoinsBackground.addFrameScript(10, new MovieClipPlayer.FrameCallback(this.StopCoinGainedAnim));
@@ -131,11 +131,11 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopCoinGainedAnim(CEvent evt)
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
 			this.mcCoinsBackground.gotoAndStop(1);
 		}
-		else if (this.State == 9)
+		else if (this.State == TrophiesPage)
 		{
 			this.mcCoinsBackground.gotoAndStop(1);
 		}
@@ -143,7 +143,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void PlayDiamondGainedAnim()
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
 			if (this.mcDiamondsBackground != null && !this.mcDiamondsBackground.isPlaying)
 			{
@@ -151,7 +151,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 				this.mcDiamondsBackground.addFrameScript(10, new MovieClipPlayer.FrameCallback(this.StopDiamondGainedAnim));
 			}
 		}
-		else if (this.State == 9 && this.mcDiamondsBackground != null && !this.mcDiamondsBackground.isPlaying)
+		else if (this.State == TrophiesPage && this.mcDiamondsBackground != null && !this.mcDiamondsBackground.isPlaying)
 		{
 			this.mcDiamondsBackground.gotoAndPlay(1);
 			this.mcDiamondsBackground.addFrameScript(10, new MovieClipPlayer.FrameCallback(this.StopDiamondGainedAnim));
@@ -160,11 +160,11 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopDiamondGainedAnim(CEvent evt)
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
 			this.mcDiamondsBackground.gotoAndStop(1);
 		}
-		else if (this.State == 9)
+		else if (this.State == TrophiesPage)
 		{
 			this.mcDiamondsBackground.gotoAndStop(1);
 		}
@@ -220,7 +220,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		float x = this.mcShakeBar.x - this.mcShakeBar.width * 0.5f;
 		// The y value is flipped against ScreenHeight, with the bar centred on its y.
-		float y = (float)this.ScreenHeight - this.mcShakeBar.y - this.mcShakeBar.height * 0.5f;
+		float y = this.ScreenHeight - this.mcShakeBar.y - this.mcShakeBar.height * 0.5f;
 		return this.CheckPositionInsideArea(position, new Rect(x, y, this.mcShakeBar.width, this.mcShakeBar.height));
 	}
 
@@ -232,19 +232,19 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		mousePosition.x /= 0.667f;
 		mousePosition.y /= 0.667f;
 		float x = this.mcShakeBar.x - this.mcShakeBar.width * 0.5f;
-		float y = (float)this.ScreenHeight - this.mcShakeBar.y - this.mcShakeBar.height * 0.5f;
-		bool result = this.CheckPositionInsideArea(mousePosition, new Rect(x, y, this.mcShakeBar.width, this.mcShakeBar.height));
+		float y = this.ScreenHeight - this.mcShakeBar.y - this.mcShakeBar.height * 0.5f;
+		bool isOverBar = this.CheckPositionInsideArea(mousePosition, new Rect(x, y, this.mcShakeBar.width, this.mcShakeBar.height));
 		// The bar only counts once its level clip is past frame 1, which means the bar holds some
 		// fill.
-		bool result2 = this.mcShakeBarLevel.currentFrame > 1;
-		return result && result2;
+		bool barHasFill = this.mcShakeBarLevel.currentFrame > 1;
+		return isOverBar && barHasFill;
 	}
 
 	public bool IsTouchOverScroller(Vector2 position)
 	{
 		// The scroller band starts 230 units below the shop's y, is 585 high and spans the full
 		// screen width.
-		return this.CheckPositionInsideArea(position, new Rect(0f, this.mcShop.y + 230f, (float)this.ScreenWidth, 585f));
+		return this.CheckPositionInsideArea(position, new Rect(0f, this.mcShop.y + 230f, this.ScreenWidth, 585f));
 	}
 
 	public void SetGlowTimer()
@@ -324,9 +324,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void ShowNoCoinsPopup()
 	{
-		// Nothing happens outside state 1 or while another popup is up, so repeated calls don't
+		// Nothing happens outside IngamePage or while another popup is up, so repeated calls don't
 		// stack popups.
-		if (this.State == 1 && this.currentPopup == null)
+		if (this.State == IngamePage && this.currentPopup == null)
 		{
 			this.ShowAllScreenButton(true);
 			this.gameplay.SendMessage("pauseGame");
@@ -348,8 +348,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopBarToUpgrade(CEvent evt)
 	{
-		MovieClip movieClip = evt.currentTarget as MovieClip;
-		movieClip.gotoAndStop(1);
+		MovieClip bar = evt.currentTarget as MovieClip;
+		bar.gotoAndStop(1);
 		this.barToUpgrade.getChildByName<MovieClip>("mcSparklesBar").visible = false;
 		this.barToUpgrade = null;
 		// The cost is read before UpdateAbilityToNextLevel, so the player pays the price of the
@@ -371,10 +371,10 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			break;
 		}
 		MovieClip mcScroller = this.statsScrollingElements[this.upgradeChoosen];
-		bool dob_free_current = true;
-		// dob_free_current is passed by ref as true. Its value after the call is not used here.
-		this.UpdateShopTab(mcScroller, this.GetAbilityIndex(this.upgradeChoosen), this.upgradeChoosen, ref dob_free_current);
-		movieClip.gotoAndStop("up");
+		bool oneAbilityUp = true;
+		// oneAbilityUp is passed by ref as true. Its value after the call is not used here.
+		this.UpdateShopTab(mcScroller, this.GetAbilityIndex(this.upgradeChoosen), this.upgradeChoosen, ref oneAbilityUp);
+		bar.gotoAndStop("up");
 		// Level 10 is treated as the cap, and the upgrade button is disabled there.
 		if (PlayerAbilities.Instance.GetAbilityLevel(abilityIndex) == 10)
 		{
@@ -386,10 +386,10 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopPopup(CEvent evt)
 	{
-		MovieClip movieClip = evt.currentTarget as MovieClip;
-		movieClip.gotoAndStop("opened");
-		this.btYes = movieClip.getChildByName<MovieClip>("btYes");
-		this.btLater = movieClip.getChildByName<MovieClip>("btNo");
+		MovieClip popup = evt.currentTarget as MovieClip;
+		popup.gotoAndStop("opened");
+		this.btYes = popup.getChildByName<MovieClip>("btYes");
+		this.btLater = popup.getChildByName<MovieClip>("btNo");
 		this.SetupButton(this.btYes, "YES", false);
 		this.SetupButton(this.btLater, "LATER", false);
 		this.gameplay.SendMessage("pauseGame");
@@ -397,10 +397,10 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void StopShakePopup(CEvent evt)
 	{
-		MovieClip movieClip = evt.currentTarget as MovieClip;
-		movieClip.gotoAndStop("opened");
-		this.btYes = movieClip.getChildByName<MovieClip>("btYes");
-		this.btLater = movieClip.getChildByName<MovieClip>("btNo");
+		MovieClip popup = evt.currentTarget as MovieClip;
+		popup.gotoAndStop("opened");
+		this.btYes = popup.getChildByName<MovieClip>("btYes");
+		this.btLater = popup.getChildByName<MovieClip>("btNo");
 		this.SetupButton(this.btYes, "YES", false);
 		this.SetupButton(this.btLater, "LATER", false);
 		this.gameplay.SendMessage("pauseGame");
@@ -444,12 +444,10 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		// With the menu closed, every touch counts as outside the menu.
 		if (this.mcMenuIngame.visible)
 		{
-			float num = (float)SlotInterface.Instance.ScreenHeight - this.mcMenuIngame.y + this.mcMenuIngame.height;
+			float menuLowerEdge = SlotInterface.Instance.ScreenHeight - this.mcMenuIngame.y + this.mcMenuIngame.height;
 			// Touches in the left 160 units and above the menu's lower edge fall inside the menu.
 			// Any other touch closes the menu and returns true.
-			bool flag = xTouchPos < 160f;
-			bool flag2 = yTouchPos < num;
-			if (flag && flag2)
+			if (xTouchPos < 160f && yTouchPos < menuLowerEdge)
 			{
 				result = false;
 			}
@@ -490,7 +488,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		}
 		else
 		{
-			this.mcArrowSlotAnim.x = (float)this.ScreenWidth * 0.5f;
+			this.mcArrowSlotAnim.x = this.ScreenWidth * 0.5f;
 			this.mcArrowSlotAnim.y = 279.95f;
 			this.mcArrowSlotAnim.gotoAndPlay(1);
 			this.btPaytableDirection = 1;
@@ -516,9 +514,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public bool isPopupShopOpen()
 	{
-		bool result = false;
 		// This always returns false.
-		return result;
+		return false;
 	}
 
 	public void CloseMenu()
@@ -538,8 +535,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		// Shortcuts need all of the following: no ability-up sequence, the tap-here timer expired
 		// (negative), the HUD shown, no full-screen blocker, no tutorial and no pending tutorial
-		// button, and state 1.
-		return !FlyierManager.Instance.IsAbilityUpSequenceActive() && this.mcTapHereAreaTimer < 0f && this.isHUDVisible() && !this.mcButtonAllScreen.visible && !this.gameplay.GetComponent<TutorialBehaviour>().isTutorialActive && this.gameplay.GetComponent<TutorialBehaviour>().buttonToBePressed == string.Empty && this.State == 1;
+		// button, and the IngamePage state.
+		return !FlyierManager.Instance.IsAbilityUpSequenceActive() && this.mcTapHereAreaTimer < 0f && this.isHUDVisible() && !this.mcButtonAllScreen.visible && !this.gameplay.GetComponent<TutorialBehaviour>().isTutorialActive && this.gameplay.GetComponent<TutorialBehaviour>().buttonToBePressed == string.Empty && this.State == IngamePage;
 	}
 
 	public bool isHUDVisible()
@@ -628,18 +625,19 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void UpdateCurrencyHUD()
 	{
-		PlayerProfile component = this.gameplay.GetComponent<PlayerProfile>();
-		if (this.State == 1)
+		PlayerProfile profile = this.gameplay.GetComponent<PlayerProfile>();
+		if (this.State == IngamePage)
 		{
-			this.tfIngameCoins.text = component.GetPlayerCoins().ToString();
-			this.tfIngameDiamond.text = component.GetPlayerDiamonds().ToString();
+			this.tfIngameCoins.text = profile.GetPlayerCoins().ToString();
+			this.tfIngameDiamond.text = profile.GetPlayerDiamonds().ToString();
 			return;
 		}
-		// States 4, 3 and 9 use the stats text fields instead of the in-game ones.
-		if (this.State == 4 || this.State == 3 || this.State == 9)
+		// The ShopPage, StatsPage and TrophiesPage states use the stats text fields instead of the
+		// in-game ones.
+		if (this.State == ShopPage || this.State == StatsPage || this.State == TrophiesPage)
 		{
-			this.tfStatsCoins.text = component.GetPlayerCoins().ToString();
-			this.tfStatsDiamond.text = component.GetPlayerDiamonds().ToString();
+			this.tfStatsCoins.text = profile.GetPlayerCoins().ToString();
+			this.tfStatsDiamond.text = profile.GetPlayerDiamonds().ToString();
 		}
 	}
 
@@ -720,16 +718,16 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void UpdateLevelBarHUD()
 	{
-		if (this.State == 1)
+		if (this.State == IngamePage)
 		{
-			PlayerProfile component = this.gameplay.GetComponent<PlayerProfile>();
+			PlayerProfile profile = this.gameplay.GetComponent<PlayerProfile>();
 			// The bar is only updated while progress does not exceed the threshold. The frame is
 			// the percentage of progress.
-			if (component.GetPlayerLevelProgress() <= component.GetPlayerLevelThreshold())
+			if (profile.GetPlayerLevelProgress() <= profile.GetPlayerLevelThreshold())
 			{
-				this.tfXPlevel.text = component.GetPlayerLevel().ToString();
-				this.tfComplete.text = component.GetPlayerLevelProgress().ToString() + "/" + component.GetPlayerLevelThreshold().ToString();
-				int frame = (int)(component.GetPlayerLevelProgress() / component.GetPlayerLevelThreshold() * 100f);
+				this.tfXPlevel.text = profile.GetPlayerLevel().ToString();
+				this.tfComplete.text = profile.GetPlayerLevelProgress().ToString() + "/" + profile.GetPlayerLevelThreshold().ToString();
+				int frame = (int)(profile.GetPlayerLevelProgress() / profile.GetPlayerLevelThreshold() * 100f);
 				this.mcIngameBar.gotoAndStop(frame);
 			}
 		}
@@ -867,9 +865,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void OnStartSwipeLeftRight()
 	{
-		// Swipes are only passed to the swiper in state 6. MoveSwipe itself is not guarded by
-		// state.
-		if (this.State == 6)
+		// Swipes are only passed to the swiper in the HelpPage state. MoveSwipe itself is not
+		// guarded by state.
+		if (this.State == HelpPage)
 		{
 			this.swiper.StartSwipe();
 		}
@@ -882,7 +880,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 
 	public void OnEndSwipeLeftRight()
 	{
-		if (this.State == 6)
+		if (this.State == HelpPage)
 		{
 			this.swiper.EndSwipe();
 		}
