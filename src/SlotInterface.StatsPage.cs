@@ -124,9 +124,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	/// <summary>
 	/// This maps a tab position 0..6 to its ability. Any other index gives NONE.
 	/// </summary>
-	protected PlayerAbilities.Abilities GetAbilityIndex(int abilityIndex)
+	protected PlayerAbilities.Abilities GetAbilityIndex(int tabIndex)
 	{
-		switch(abilityIndex)
+		switch(tabIndex)
 		{
 			case 0:
 				return PlayerAbilities.Abilities.WALLS_TIMER;
@@ -159,16 +159,16 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		// Scroll fraction: 0 at the top, 1 at the bottom. The usable height subtracts 2.3 tab
 		// distances, e.g. scrollMaxHeight 1500 and vTabDistance 210 give 1500 - 483 = 1017, so an
 		// offset of -508.5 yields 0.5.
-		float framePercent = (-scroller.Offset.y) / (scroller.scrollMaxHeight - vTabDistance * 2.3f);
+		float scrollFraction = (-scroller.Offset.y) / (scroller.scrollMaxHeight - vTabDistance * 2.3f);
 
-		mcSliderCursor.y = minSliderPos + ((maxSliderPos - minSliderPos) * Mathf.Clamp(framePercent, 0f, 1f));
+		mcSliderCursor.y = minSliderPos + ((maxSliderPos - minSliderPos) * Mathf.Clamp(scrollFraction, 0f, 1f));
 
-		// Overscroll past the top makes framePercent negative; the cursor's centre piece shrinks
+		// Overscroll past the top makes scrollFraction negative; the cursor's centre piece shrinks
 		// by 3 scale units per unit of overscroll, down to a minimum of 0.3, and the cursor is
 		// pinned to the top end.
-		if(framePercent < 0f)
+		if(scrollFraction < 0f)
 		{
-			float scaleValue = initSliderScale + framePercent * 3f;
+			float scaleValue = initSliderScale + scrollFraction * 3f;
 			mcSlideCenter.scaleY = Mathf.Clamp(scaleValue, 0.3f, 100f);
 			// The end caps are re-placed after every scale change so they stay attached to the
 			// resized centre piece.
@@ -176,9 +176,9 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			mcSlideTop.y = mcSlideCenter.y - mcSlideCenter.height * 0.5f;
 			mcSliderCursor.y = minSliderPos - initSliderHeight * 0.5f + mcSlideCenter.height * 0.5f;
 		}
-		else if(framePercent > 1f)
+		else if(scrollFraction > 1f)
 		{
-			float scaleValue = initSliderScale + (1f - framePercent) * 3f;
+			float scaleValue = initSliderScale + (1f - scrollFraction) * 3f;
 			mcSlideCenter.scaleY = Mathf.Clamp(scaleValue, 0.3f, 100f);
 			mcSlideBottom.y = mcSlideCenter.y + mcSlideCenter.height * 0.5f;
 			mcSlideTop.y = mcSlideCenter.y - mcSlideCenter.height * 0.5f;
@@ -370,15 +370,15 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		// to refresh the NoCoins popup instead.
 		scroller = null;
 
-		prevPage = 3;
+		prevPage = StatsPage;
 		stage.removeChild(mcStatsPage);
 		InputManager.disableInputs = true;
 	}
 
 	public void StopRollingSlot(CEvent evt)
 	{
-		MovieClip initPhase = evt.currentTarget as MovieClip;
-		initPhase.gotoAndStop(29);
+		MovieClip target = evt.currentTarget as MovieClip;
+		target.gotoAndStop(29);
 	}
 
 	protected void SetupHeaderShortcuts(MovieClip header)
