@@ -23,11 +23,11 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 		btCreditsBack = mcCreditsPage.getChildByName<MovieClip>("btButtonBack");
 		SetupButton(btCreditsBack);
 	
-		MovieClip localMc = mcCreditsPage.getChildByName<MovieClip>("mcCredits");
-		localMc.getChildByName<TextField>("tfTitle").text = CREDITS_TITLE;
-		localMc.getChildByName<TextField>("tfCredits_1").text = CREDITS_TEXT_1;
-		localMc.getChildByName<TextField>("tfCredits_2").text = CREDITS_TEXT_2;
-		localMc.getChildByName<TextField>("tfCredits_3").text = CREDITS_TEXT_3;
+		MovieClip mcCredits = mcCreditsPage.getChildByName<MovieClip>("mcCredits");
+		mcCredits.getChildByName<TextField>("tfTitle").text = CREDITS_TITLE;
+		mcCredits.getChildByName<TextField>("tfCredits_1").text = CREDITS_TEXT_1;
+		mcCredits.getChildByName<TextField>("tfCredits_2").text = CREDITS_TEXT_2;
+		mcCredits.getChildByName<TextField>("tfCredits_3").text = CREDITS_TEXT_3;
 	}
 	
 	
@@ -198,21 +198,21 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 		// Centres the first trophy row in the space left below the stats panel, then adds 30. With
 		// mcStats.y = 0: (810 * 0.5) - (205 * 0.5) + 30 = 405 - 102.5 + 30 = 332.5. Each later row
 		// sits 205 lower.
-		float yStep = ( (-mcStats.y + 675f + 135f) * 0.5f - 205f * 0.5f ) + 30f;
+		float firstRowY = ( (-mcStats.y + 675f + 135f) * 0.5f - 205f * 0.5f ) + 30f;
 		counter = 0;
 		for (int k = 0; k < 3; k++) {
 			// trophies holds prize clips, so each row's tab clip is found two parents up, from the
 			// first prize of that row (index 0, 3 or 6).
 			MovieClip prizeRow = trophies[k*3].parent.parent as MovieClip;
 			prizeRow.x = 320;
-			prizeRow.y = yStep + k*205;
+			prizeRow.y = firstRowY + k*205;
 			// addChildAt re-parents the same three tab clips on every entry. They are built only
 			// once, while trophies is null.
 			mcStats.getChildByName<MovieClip>("mcTabContainer").addChildAt(prizeRow, 3);
 			
 			for (int l = 0; l < 3; l++) {
 				counter++;
-				MovieClip prize = trophies[counter-1] as MovieClip;
+				MovieClip prize = trophies[counter-1];
 				prize.gotoAndStop(2);
 				// A collected building leaves the prize on frame 2 with its timer reset to frame
 				// 1. Any other prize drops to frame 1. One collected prize is enough to ask for
@@ -277,12 +277,12 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 		
 		// Each saved diamond is worth 500 points. For example, 3 diamonds and a score of 1200 give
 		// 1500 + 1200 = 2700.
-		int diams = playerProf.GetPlayerDiamonds() * 500;
-		int current = playerProf.GetPlayerScore();
-		totScore = current + diams;
+		int diamondsScore = playerProf.GetPlayerDiamonds() * 500;
+		int currentScore = playerProf.GetPlayerScore();
+		totScore = currentScore + diamondsScore;
 		mcContent.getChildByName<TextField>("tfSavedDiamond").text = playerProf.GetPlayerDiamonds().ToString();
-		mcContent.getChildByName<TextField>("tfSavedDiamondScore").text = diams.ToString();
-		mcContent.getChildByName<TextField>("tfCurrentScore").text = current.ToString();
+		mcContent.getChildByName<TextField>("tfSavedDiamondScore").text = diamondsScore.ToString();
+		mcContent.getChildByName<TextField>("tfCurrentScore").text = currentScore.ToString();
 		mcContent.getChildByName<TextField>("tfTotalScore").text = totScore.ToString();
 		
 		mcRewardPlayAgain = mcContent.getChildByName<MovieClip>("btPlayAgain");
