@@ -43,13 +43,13 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 			
 			List<Shop.ShopItem> items = Shop.Instance.GetShopItemsByCategory(Shop.ShopCategory.Money);
 
-			MovieClip mcWorld = mc.getChildByName<MovieClip>("mcContent");			
-			mcWorld.getChildByName<TextField>("tfLabel").text = _text;
+			MovieClip mcContent = mc.getChildByName<MovieClip>("mcContent");			
+			mcContent.getChildByName<TextField>("tfLabel").text = _text;
 
 			// Every pass reads items[0..5]; the Money category must return at least six items or
 			// this throws. The Flash clip must hold btBuy1..btBuy6 and mcLoader1..mcLoader6.
 			for (int i = 0; i < 6; i++) {
-				MovieClip mcShopItem = mcWorld.getChildByName<MovieClip>("btBuy"+(i+1));
+				MovieClip mcShopItem = mcContent.getChildByName<MovieClip>("btBuy"+(i+1));
 				// Buttons are renamed so UpdateItemCosts can find them again by "btBuy_coins_"
 				// plus a zero-based index; the original names no longer resolve after this.
 				mcShopItem.name = "btBuy_coins_"+i;
@@ -59,7 +59,7 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 				mcShopItem.getChildByName<MovieClip>("mcCoinDiamond").getChildByName<MovieClip>("mcBuyCoinsShop").gotoAndStop(i+1);
 				mcShopItem.getChildByName<TextField>("tfItemDescription").text = items[i].description;
 
-				MovieClip mcLoader = mcWorld.getChildByName<MovieClip>("mcLoader"+(i+1));
+				MovieClip mcLoader = mcContent.getChildByName<MovieClip>("mcLoader"+(i+1));
 				// Slot 0 is the free pack: it waits only for the delay, while the paid packs also
 				// wait for store prices.
 				if(i == 0)
@@ -119,9 +119,9 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 		/// </summary>
 		public void UpdateItemCosts() {
 			List<Shop.ShopItem> items = Shop.Instance.GetShopItemsByCategory(Shop.ShopCategory.Money);
-			MovieClip mcWorld = mc.getChildByName<MovieClip>("mcContent");
+			MovieClip mcContent = mc.getChildByName<MovieClip>("mcContent");
 			for (int i = 0; i < 6; i++) {
-				MovieClip mcShopItem = mcWorld.getChildByName<MovieClip>("btBuy_coins_"+i);
+				MovieClip mcShopItem = mcContent.getChildByName<MovieClip>("btBuy_coins_"+i);
 				if(i != 0)
 					Instance.UpdateButton(mcShopItem, items[i].cost);
 			}
@@ -289,7 +289,7 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 			PopupType _type,
 			string _text,string _text2,
 			string _textButton1,
-			PlayerAbilities.Abilities index,
+			PlayerAbilities.Abilities _ability,
 			Vector2 _position,
 			float _expiration = -1	
 		) : base(_type, _text, _expiration, true) {
@@ -297,7 +297,7 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 			mc.y = _position.y;
 
 			text_bottom = _text2;
-			ability = index;
+			ability = _ability;
 			Instance.SetupButton(mc.getChildByName<MovieClip>("mcBonusCoins"), _textButton1);
 		}
 		
@@ -312,32 +312,32 @@ public partial class SlotInterface : UIController, LoadDataInterface {
 			mcPopupAbilityContent.getChildByName<TextField>("tfText2").text = text_bottom;
 			
 			// Defaults to frame 1 for NONE or any ability not listed.
-			int index = 1;
+			int abilityFrame = 1;
 			switch(ability) {
 				case PlayerAbilities.Abilities.WALLS_TIMER :
-				index = 1;
+				abilityFrame = 1;
 				break;
 				case PlayerAbilities.Abilities.SLOT_PROBABILITY :
-				index = 2;
+				abilityFrame = 2;
 				break;
 				case PlayerAbilities.Abilities.COINS_FOR_BONUS :
-				index = 3;
+				abilityFrame = 3;
 				break;
 				case PlayerAbilities.Abilities.COINS_FOR_TRANSFORM :
-				index = 4;
+				abilityFrame = 4;
 				break;
 				case PlayerAbilities.Abilities.COINS_FOR_PRIZES :
-				index = 5;
+				abilityFrame = 5;
 				break;
 				case PlayerAbilities.Abilities.DOZER_SPEED :
-				index = 6;
+				abilityFrame = 6;
 				break;
 				case PlayerAbilities.Abilities.COINS_FOR_TILT_LEVEL :
-				index = 7;
+				abilityFrame = 7;
 				break;
 			}
 			
-			mcPopupAbilityContent.getChildByName<MovieClip>("mcAbility").gotoAndStop(index);			
+			mcPopupAbilityContent.getChildByName<MovieClip>("mcAbility").gotoAndStop(abilityFrame);			
 		}
 		
 		public override void StopPopupAnimation (CEvent evt)
