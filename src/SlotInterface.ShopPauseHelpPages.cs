@@ -168,17 +168,17 @@ public partial class SlotInterface : UIController
 		
 		if (shopBoostTabs == null)
 		{
-			int rowTotal = 0;
-			int shopTotal = 0;
+			int boostCount = 0;
+			int tabIndex = 0;
 			
-			rowTotal = Shop.Instance.GetShopItemsByCategory(Shop.ShopCategory.Shop).Count;
+			boostCount = Shop.Instance.GetShopItemsByCategory(Shop.ShopCategory.Shop).Count;
 				
-			shopBoostTabs = new MovieClip[rowTotal];
+			shopBoostTabs = new MovieClip[boostCount];
 				
-			for (shopTotal = 0; shopTotal < shopBoostTabs.Length; shopTotal++)
+			for (tabIndex = 0; tabIndex < shopBoostTabs.Length; tabIndex++)
 			{
-				shopBoostTabs[shopTotal] = new MovieClip("Flash/slotdozer.swf:mcShopBoostClass");
-				shopBoostTabs[shopTotal].userData = new MovieClip[] {shopBoostTabs[shopTotal].getChildByName<MovieClip>("btBuy") };
+				shopBoostTabs[tabIndex] = new MovieClip("Flash/slotdozer.swf:mcShopBoostClass");
+				shopBoostTabs[tabIndex].userData = new MovieClip[] {shopBoostTabs[tabIndex].getChildByName<MovieClip>("btBuy") };
 			}
 		}
 
@@ -280,10 +280,10 @@ public partial class SlotInterface : UIController
 			{
 				// Boost icons use frames 1 to 3 for the first three items. Every later item shares
 				// frame 4, which shows the item name as text.
-				int area 			= Mathf.Min(u + 1, 4);
-				cdSprite.gotoAndStop(area);
+				int iconFrame 			= Mathf.Min(u + 1, 4);
+				cdSprite.gotoAndStop(iconFrame);
 				
-				if (area == 4)
+				if (iconFrame == 4)
 				{
 					TextField coinNumber = cdSprite.getChildByName<TextField>("tfCoinNumber");
 					
@@ -349,7 +349,7 @@ public partial class SlotInterface : UIController
 		scroller.tabContainer.x = ScreenWidth * (0.5f);
 		// The tab container goes in at child index 2 so it sits under the header and footer clips
 		// that come later in mcShopPage.
-		mcShopPage.addChildAt((DisplayObject)scroller.tabContainer, 2); 
+		mcShopPage.addChildAt(scroller.tabContainer, 2); 
 
 		scroller.OffsetVelocity = Vector2.zero;
 		
@@ -727,21 +727,21 @@ public partial class SlotInterface : UIController
 	
 	void InitHelpPageTexts(MovieClip page, int index)
 	{
-		int ib = index + 1;
+		int pageNumber = index + 1;
 		
-		page.getChildByName<TextField>("tfTitle" + ib).text = Localizations.Instance.getString("help_title_" + ib);
+		page.getChildByName<TextField>("tfTitle" + pageNumber).text = Localizations.Instance.getString("help_title_" + pageNumber);
 		for (int ip = 1; ip <= 8; ip++)
 		{
 			TextField textField = page.getChildByName<TextField>("tfText" + ip);
 			if (textField != null)
 			{
-				textField.text = Localizations.Instance.getString("help_text_" + ib + "_" + ip);
+				textField.text = Localizations.Instance.getString("help_text_" + pageNumber + "_" + ip);
 			}
 		}
 		
 		// Help page 5 has an extra text block that takes the "help_text_5_3" string, the same key
 		// its tfText3 field may already use.
-		if (ib == 5)
+		if (pageNumber == 5)
 		{
 			page.getChildByName<MovieClip>("mcPostScriptumText").getChildByName<TextField>("tfText").text = Localizations.Instance.getString("help_text_5_3");
 		}
@@ -775,14 +775,14 @@ public partial class SlotInterface : UIController
 		btHelpNext.visible = false;
 		btHelpPrev.visible = false;
 		
-		// n must match the number of frames in mcCoinsHelpClass, because page u shows frame u + 1.
-		int n = 6;
+		// pageCount must match the number of frames in mcCoinsHelpClass, because page u shows frame u + 1.
+		int pageCount = 6;
 		
 		if (helpScrollingPages == null)
 		{
 			helpScrollingPages = new System.Collections.Generic.List<MovieClip>();
 
-			for (int u = 0; u < n; u++)
+			for (int u = 0; u < pageCount; u++)
 			{
 				MovieClip helpPage = new MovieClip("Flash/slotdozer.swf:mcCoinsHelpClass");
 				helpScrollingPages.Add(helpPage);
@@ -793,7 +793,7 @@ public partial class SlotInterface : UIController
 		// placed one screen width to the right of the one before.
 		swiper = new SwiperSWF("helpPage", ScreenWidth, mcPageChecks);
 		
-		for (int u = 0; u < n; u++)
+		for (int u = 0; u < pageCount; u++)
 		{
 			helpScrollingPages[u].x = u * ScreenWidth;
 			helpScrollingPages[u].y = 0;
@@ -806,7 +806,7 @@ public partial class SlotInterface : UIController
 			swiper.AddElement("page" + u, helpScrollingPages[u]);
 		}
 		
-		mcHelpPage.addChildAt((DisplayObject)swiper.pagesContainer, 1);
+		mcHelpPage.addChildAt(swiper.pagesContainer, 1);
 		
 		easeTarget = new Vector2(0,0);
 		
