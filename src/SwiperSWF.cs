@@ -44,8 +44,8 @@ public class SwiperSWF {
 		maxHelpXPosition = singlePageWidth * .5f;
 		// Allows dragging half a page past either end: with 3 pages of width 100, x is kept
 		// between -250 and 50.
-		float halfWidth = .5f + pagesContainer.numChildren - 1;
-		minHelpXPosition = -(singlePageWidth * halfWidth);
+		float lastPagePlusHalf = .5f + pagesContainer.numChildren - 1;
+		minHelpXPosition = -(singlePageWidth * lastPagePlusHalf);
 	}
 	
 	public bool isActive() {
