@@ -46,7 +46,7 @@ public class InputManager : MonoBehaviour
 	protected Vector2 scrollerLastMousePos;
 	protected Vector2[] scrollerLastDelta = new Vector2[4];
 	protected Vector2[] scrollerTotalDelta = new Vector2[4];
-	protected Vector2 scrollerTotalDelta2 = Vector2.zero;
+	protected Vector2 swipeTotalDelta = Vector2.zero;
 	protected Vector2 scrPrevPos;
 
 	protected Vector2 prevPos;			// holds the last position of the input system
@@ -105,7 +105,7 @@ public class InputManager : MonoBehaviour
 	private GameObject gameplay = null;
 	private GameplayBehaviour behaviour = null;
 	private CheatBehaviour cheats = null;
-	protected bool scollActive = false;
+	protected bool scrollActive = false;
 	
 	void Awake() {
 		gameplay = GameObject.FindGameObjectWithTag("GameplayTag");
@@ -137,7 +137,7 @@ public class InputManager : MonoBehaviour
 		bool isTutorialActive = gameplay.GetComponent<TutorialBehaviour>().isTutorialActive;
 		bool GarbageTutorialActive = gameplay.GetComponent<TutorialBehaviour>().canHandBeHidden;
 		
-		bool isSelectingUI = SlotInterface.Instance.State == 6 || SlotInterface.Instance.State == 3 || SlotInterface.Instance.State == 4;
+		bool isSelectingUI = SlotInterface.Instance.State == SlotInterface.HelpPage || SlotInterface.Instance.State == SlotInterface.StatsPage || SlotInterface.Instance.State == SlotInterface.ShopPage;
 		
 		// bail out if the game is paused
 		if (TimeManager.Instance.MasterSource.IsPaused && !isTutorialActive)
@@ -182,8 +182,8 @@ public class InputManager : MonoBehaviour
 			// interface's logical resolution before UI hit tests.
 			Vector2 touchMousePos = touch.position;
 			touchMousePos.y = Screen.height - touchMousePos.y;
-			touchMousePos.x = touchMousePos.x * (float)SlotInterface.Instance.ScreenWidth / (float)Screen.width;
-			touchMousePos.y = touchMousePos.y * (float)SlotInterface.Instance.ScreenHeight / (float)Screen.height;			
+			touchMousePos.x = touchMousePos.x * SlotInterface.Instance.ScreenWidth / (float)Screen.width;
+			touchMousePos.y = touchMousePos.y * SlotInterface.Instance.ScreenHeight / (float)Screen.height;			
 			
 			if(scrollerUnderFinger[touch.fingerId] != null && !scrollerUnderFinger[touch.fingerId].IsVisible)
 			{
@@ -199,8 +199,8 @@ public class InputManager : MonoBehaviour
 					{
 						Vector2 screenMousePos = touch.position;
 						screenMousePos.y = Screen.height-screenMousePos.y;		// Flip mouse y to screen coordinates
-						screenMousePos.x = (screenMousePos.x) * ((float)SlotInterface.Instance.ScreenWidth /(float)Screen.width);
-						screenMousePos.y = (screenMousePos.y) * ((float)SlotInterface.Instance.ScreenHeight /(float)Screen.height);						
+						screenMousePos.x = (screenMousePos.x) * (SlotInterface.Instance.ScreenWidth /(float)Screen.width);
+						screenMousePos.y = (screenMousePos.y) * (SlotInterface.Instance.ScreenHeight /(float)Screen.height);						
 						Rect recta = SlotInterface.Instance.scroller.ScrollArea;
 
 						bool scrollon = SlotInterface.Instance.scroller.ScrollArea.Contains(screenMousePos);
@@ -233,12 +233,12 @@ public class InputManager : MonoBehaviour
 					}
 	
 					// swipe scrolling on the select menu
-					if (SlotInterface.Instance.State == 6)	
+					if (SlotInterface.Instance.State == SlotInterface.HelpPage)	
 					{	
-						scollActive = true;
+						scrollActive = true;
 						scrPrevPos = touch.position;
 						scrollerLastMousePos = touchMousePos;
-						scrollerTotalDelta2 = new Vector2(0.0f, 0.0f);
+						swipeTotalDelta = new Vector2(0.0f, 0.0f);
 						SlotInterface.Instance.OnStartSwipeLeftRight();
 					}
 				}
@@ -257,14 +257,14 @@ public class InputManager : MonoBehaviour
 				newScroller = scrollerUnderFinger[touch.fingerId];
 				if(newScroller != null)
 				{
-					// scrPrevPos is shared by all fingers and also by the State 6 swipe below.
+					// scrPrevPos is shared by all fingers and also by the HelpPage swipe below.
 					// With several fingers down, the deltas mix.
 					Vector2 loffset = touch.position - scrPrevPos;
 					scrPrevPos = touch.position;
 					loffset.y = -loffset.y;
 	
 					// Only y is scaled to logical units; x is left in device pixels.
-					loffset.y = loffset.y * (float)SlotInterface.Instance.ScreenHeight / (float)Screen.height;
+					loffset.y = loffset.y * SlotInterface.Instance.ScreenHeight / (float)Screen.height;
 					
 					newScroller.Offset += loffset;
 					scrollerLastDelta[touch.fingerId] = loffset;
@@ -295,16 +295,16 @@ public class InputManager : MonoBehaviour
 				}
 				
 				//Slide the popup button bar
-				if (SlotInterface.Instance.State == 6)	
+				if (SlotInterface.Instance.State == SlotInterface.HelpPage)	
 				{
 					Vector2 offset = touch.position - scrPrevPos;
 					scrPrevPos = touch.position; 
 					offset.x = -offset.x;
-					offset.x = offset.x * (float)SlotInterface.Instance.ScreenWidth / (float)Screen.width;
+					offset.x = offset.x * SlotInterface.Instance.ScreenWidth / (float)Screen.width;
 					
-					scrollerTotalDelta2 = scrollerTotalDelta2 + offset;
+					swipeTotalDelta = swipeTotalDelta + offset;
 					scrollerLastMousePos = touchMousePos;
-					SlotInterface.Instance.OnSwipeLeftRight(scrollerTotalDelta2.x);
+					SlotInterface.Instance.OnSwipeLeftRight(swipeTotalDelta.x);
 				}
 				
 				break;
@@ -323,7 +323,7 @@ public class InputManager : MonoBehaviour
 						// For example, 12 px over 1/60 s gives 720 px/s, which is above
 						// MIN_SCROLL_SPEED, so the bounce flag is set.
 						newScroller.OffsetVelocity += 
-							lastDelta / (float)TimeManager.Instance.MasterSource.DeltaTime * 1.0f;
+							lastDelta / TimeManager.Instance.MasterSource.DeltaTime * 1.0f;
 						
 						Vector2 tempVel = newScroller.OffsetVelocity;
 						if (Mathf.Abs(tempVel.y) > MIN_SCROLL_SPEED) {
@@ -338,11 +338,11 @@ public class InputManager : MonoBehaviour
 				scrollerUnderFinger[touch.fingerId] = null;
 				startFromButton = false;
 				
-				if (SlotInterface.Instance.State == 6)	
+				if (SlotInterface.Instance.State == SlotInterface.HelpPage)	
 				{
-				    scollActive = false;
+				    scrollActive = false;
 					scrollerLastMousePos = touchMousePos;
-					scrollerTotalDelta2 = new Vector2(0.0f, 0.0f);
+					swipeTotalDelta = new Vector2(0.0f, 0.0f);
 					SlotInterface.Instance.OnEndSwipeLeftRight();
 					SlotInterface.Instance.isScrollingUpEvent = true;
 				}
@@ -363,7 +363,7 @@ public class InputManager : MonoBehaviour
 			
 							Vector2 lastDelta = scrollerLastDelta[touch.fingerId];
 							newScroller.OffsetVelocity += 
-								lastDelta / (float)TimeManager.Instance.MasterSource.DeltaTime * 1.0f;
+								lastDelta / TimeManager.Instance.MasterSource.DeltaTime * 1.0f;
 							
 							Vector2 tempVel = newScroller.OffsetVelocity;
 							if (Mathf.Abs(tempVel.y) > MIN_SCROLL_SPEED) {
@@ -377,11 +377,11 @@ public class InputManager : MonoBehaviour
 					scrollerUnderFinger[touch.fingerId] = null;
 					startFromButton = false;
 				
-				if (SlotInterface.Instance.State == 6)	
+				if (SlotInterface.Instance.State == SlotInterface.HelpPage)	
 				{
-				    scollActive = false;
+				    scrollActive = false;
 					scrollerLastMousePos = touchMousePos;
-					scrollerTotalDelta2 = new Vector2(0.0f, 0.0f);
+					swipeTotalDelta = new Vector2(0.0f, 0.0f);
 					SlotInterface.Instance.OnEndSwipeLeftRight();
 					SlotInterface.Instance.isScrollingUpEvent = true;
 				}
@@ -422,7 +422,7 @@ public class InputManager : MonoBehaviour
 				}
 			}
 			
-			if (!disableInputs && SlotInterface.Instance.State == 1)
+			if (!disableInputs && SlotInterface.Instance.State == SlotInterface.IngamePage)
 			{
 				// The empty branch means no coin drop happens while the handle is enabled.
 				if (SlotMachineComponent.slotMachineHandleEnable) {
@@ -433,12 +433,12 @@ public class InputManager : MonoBehaviour
 							bool onScreen = SlotInterface.Instance.IsInMenuArea(mousePos.x, mousePos.y);
 							if (onScreen) {
 								Vector2 topLeft = behaviour.InputTopLeft;
-								float yt2 = topLeft.y;
+								float topY = topLeft.y;
 								Vector2 bottomRight = behaviour.InputBottomRight;
-								float yb2 = bottomRight.y;
+								float bottomY = bottomRight.y;
 								
 								float norm = mousePos.x / Screen.width - 0.5f;
-								float btnTop = yb2 - Screen.height * 0.043f;
+								float btnTop = bottomY - Screen.height * 0.043f;
 								// A coin drop is accepted only within the screen width, no more
 								// than 4.3% of screen height below the input area's bottom edge,
 								// and not in the bottom 90 px.
@@ -447,9 +447,9 @@ public class InputManager : MonoBehaviour
 									parms.Add(mousePos.x);
 									// The y value is clamped up to the input area's bottom, so a
 									// coin can never be placed over the panel.
-									parms.Add(Mathf.Max(mousePos.y, yb2));  // don't allow on the panel
-									parms.Add(yt2);
-									parms.Add(yb2);
+									parms.Add(Mathf.Max(mousePos.y, bottomY));  // don't allow on the panel
+									parms.Add(topY);
+									parms.Add(bottomY);
 									
 									gameObject.SendMessage("PlayerDropCoin", parms);
 								}
@@ -479,7 +479,7 @@ public class InputManager : MonoBehaviour
 				}
 				float w = (float)Screen.width;
 				float h = (float)Screen.height;
-				if (!disableInputs && SlotInterface.Instance.State == 1)
+				if (!disableInputs && SlotInterface.Instance.State == SlotInterface.IngamePage)
 				{
 					if (isTutorialActive) {
 						gameplay.SendMessage("CheckForTapArea", touchPos);
@@ -497,16 +497,16 @@ public class InputManager : MonoBehaviour
 									bool onScreen = SlotInterface.Instance.IsInMenuArea(touchPos.x, touchPos.y);
 									if (onScreen) {
 										Vector3 topLeft = behaviour.InputTopLeft;
-										float yt2 = topLeft.y;
+										float topY = topLeft.y;
 										Vector3 bottomRight = behaviour.InputBottomRight;
-										float yb2 = bottomRight.y;
+										float bottomY = bottomRight.y;
 										
-										if (Mathf.Abs(touchPos.x/w - 0.5f) <= 0.5f && touchPos.y >= yb2 - h*0.043f && touchPos.y < h - 90) {
+										if (Mathf.Abs(touchPos.x/w - 0.5f) <= 0.5f && touchPos.y >= bottomY - h*0.043f && touchPos.y < h - 90) {
 											ArrayList parms = new ArrayList();
 											parms.Add(touchPos.x);
-											parms.Add(Mathf.Max(touchPos.y, yb2));  // don't allow on the panel
-											parms.Add(yt2);
-											parms.Add(yb2);
+											parms.Add(Mathf.Max(touchPos.y, bottomY));  // don't allow on the panel
+											parms.Add(topY);
+											parms.Add(bottomY);
 											
 											gameObject.SendMessage("PlayerDropCoin", parms);
 										}
@@ -529,11 +529,11 @@ public class InputManager : MonoBehaviour
 		    // and slow tilting stay below the threshold.
 		    deltaAcceleration = acceleration - lowPassValue;
 	        // A shake is accepted only when the tilt bar is full, the machine is idle and the
-	        // interface is in state 1. While the phone keeps moving, this can fire on several
+	        // interface is on IngamePage. While the phone keeps moving, this can fire on several
 	        // frames in a row.
 	        if (deltaAcceleration.sqrMagnitude >= shakeDetectionThreshold &&
 	            !SlotMachineComponent.slotMachineActive &&
-	            SlotInterface.Instance.State == 1 )
+	            SlotInterface.Instance.State == SlotInterface.IngamePage )
 	        {
 	            SlotLogger.Instance.LogShakePhone();
 	            gameplay.SendMessage("OnTutorialTap", true);
@@ -571,7 +571,7 @@ public class InputManager : MonoBehaviour
 			}
 			else if (phase == TouchPhase.Moved || phase == TouchPhase.Ended || phase == TouchPhase.Stationary)
 			{
-				float currTime = (float)TimeManager.Instance.MasterSource.TotalTime;
+				float currTime = TimeManager.Instance.MasterSource.TotalTime;
 
 				// The start time is recorded on the first moving or held frame, not on Began.
 				if (touchStarted == false)
@@ -583,11 +583,11 @@ public class InputManager : MonoBehaviour
 				if (touchStarted)
 				{
 					Vector2 currpos = Input.GetTouch(0).position;
-					Vector2 delta2 = currpos - prevPos;
+					Vector2 touchDelta = currpos - prevPos;
 					prevPos = currpos;
 					
-					deltaX += delta2.x;
-					deltaY += delta2.y;
+					deltaX += touchDelta.x;
+					deltaY += touchDelta.y;
 				}
 			}
 			else
@@ -607,13 +607,13 @@ public class InputManager : MonoBehaviour
 		}
 		
 		// contiously update the magnitude		
-		float mag = (float)DALTETECMath.Sqrt((float)(deltaX*deltaX + deltaY*deltaY));
+		float mag = DALTETECMath.Sqrt(deltaX*deltaX + deltaY*deltaY);
 	    Direction direction = Direction.None;
 		
 		if (mag > beginInputZone)
 		{
-			float absX = (float)DALTETECMath.Abs(deltaX);
-			float absY = (float)DALTETECMath.Abs(deltaY);
+			float absX = DALTETECMath.Abs(deltaX);
+			float absY = DALTETECMath.Abs(deltaY);
 			
 			// This branch runs only when isiPad is set, and for upward deltas only. It uses an
 			// angle test instead of comparing |x| and |y|. The threshold is about 52 degrees, so a
@@ -624,7 +624,7 @@ public class InputManager : MonoBehaviour
 				// This guards the Atan division; a purely vertical move is treated as Up or Down.
 				if (absX > float.Epsilon)
 				{
-					float angle = (float)Mathf.Atan(absY/absX);
+					float angle = Mathf.Atan(absY/absX);
 					
 					if (angle > 0.9075712040066719f)
 					{
