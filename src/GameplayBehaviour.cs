@@ -594,7 +594,7 @@ public class GameplayBehaviour : MonoBehaviour
 
 	protected bool IsFreeForTutorial()
 	{
-		return SlotInterface.Instance != null && SlotInterface.Instance.State == 1 && SlotInterface.Instance.currentPopup == null
+		return SlotInterface.Instance != null && SlotInterface.Instance.State == SlotInterface.IngamePage && SlotInterface.Instance.currentPopup == null
 			&& !GetComponent<TutorialBehaviour>().isTutorialActive && !levelPassedSequence
 			&& !IsModeActive()
 			&& FlyierManager.Instance.IsBigFlyierListEmpty();
