@@ -170,11 +170,11 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
     {
         // Offline refill never goes past the MAX_PLAYER_COINS cap, and it never lowers coins
         // already above it.
-        var step = (int)PlayerAbilities.Instance.GetAbility(PlayerAbilities.Abilities.MAX_PLAYER_COINS);
-        if (CurrentCoins < step)
+        var maxCoins = (int)PlayerAbilities.Instance.GetAbility(PlayerAbilities.Abilities.MAX_PLAYER_COINS);
+        if (CurrentCoins < maxCoins)
         {
             CurrentCoins += GetCoinFromLastTime(deltaSeconds);
-            CurrentCoins = Mathf.Clamp(CurrentCoins, 0, step);
+            CurrentCoins = Mathf.Clamp(CurrentCoins, 0, maxCoins);
         }
         if (SlotInterface.Instance != null)
         {
@@ -243,7 +243,7 @@ public class PlayerProfile : MonoBehaviour, LoadDataInterface, SaveInterface
         gameOverSequence  =  false;
         gotoRewardTimer.cancel = true;
         SlotInterface.Instance.submitDone = false;
-        SlotInterface.Instance.State = 10;
+        SlotInterface.Instance.State = SlotInterface.RewardPage;
     }
 
     // Called when player loses a Coin.
