@@ -111,14 +111,14 @@ public class Ability {
 	public int ComputeUpgradeCost() {
 		int base_value = (int)ConfigReader.Instance.GetParameterById("ability_cost");
 		int cost_inc = (int)ConfigReader.Instance.GetParameterById("ability_cost_increment");
-		float reduction = (float)ConfigReader.Instance.GetParameterById("ability_cost_reduction");
+		float reduction = ConfigReader.Instance.GetParameterById("ability_cost_reduction");
 		// Cost grows linearly with level: with cost 100, increment 50 and level 3, costAbility =
 		// 100 + 2 * 50 = 200.
-		int costAbility = base_value + (int)((float)level - 1) * cost_inc;
+		int costAbility = base_value + (int)(level - 1) * cost_inc;
 
 		// Each full 10% of progress removes reduction percent of the cost: at 45% progress with
 		// reduction 5, the cohort is 4 and 200 becomes 200 - 4 * 10 = 160.
-		int cohort = Mathf.FloorToInt((float)GetProgressPercentage() / 10.0f);
+		int cohort = Mathf.FloorToInt(GetProgressPercentage() / 10.0f);
 		float percentageReductionValue = ((float)costAbility / 100f) * reduction;
 		float totalReductionValue = (float)cohort * percentageReductionValue;
 
