@@ -246,18 +246,17 @@ public class PlayerAbilities : MonoBehaviour, SaveInterface
         int currentEasyAchievementsCount = 0;
         int currentMediumAchievementsCount = 0;
         int currentHardAchievementsCount = 0;
-        int level;
         for (int i = 0; i < (int)Abilities.COUNT; i++)
         {
-            Abilities k = abilities[i].GetType();
+            Abilities abilityType = abilities[i].GetType();
             if (
-                k == Abilities.WALLS_TIMER ||
-                k == Abilities.SLOT_PROBABILITY ||
-                k == Abilities.COINS_FOR_BONUS ||
-                k == Abilities.COINS_FOR_TRANSFORM ||
-                k == Abilities.COINS_FOR_PRIZES ||
-                k == Abilities.DOZER_SPEED ||
-                k == Abilities.COINS_FOR_TILT_LEVEL
+                abilityType == Abilities.WALLS_TIMER ||
+                abilityType == Abilities.SLOT_PROBABILITY ||
+                abilityType == Abilities.COINS_FOR_BONUS ||
+                abilityType == Abilities.COINS_FOR_TRANSFORM ||
+                abilityType == Abilities.COINS_FOR_PRIZES ||
+                abilityType == Abilities.DOZER_SPEED ||
+                abilityType == Abilities.COINS_FOR_TILT_LEVEL
                 )
             {
                 if (abilities[i].GetLevelReached() >= 2) currentEasyAchievementsCount++;
