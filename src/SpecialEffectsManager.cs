@@ -148,13 +148,13 @@ public class SpecialEffectsManager : MonoBehaviour {
 		int ret = -1;
 
 		if(name.Contains("neonline019")) {
-			ret = 8;
+			ret = SLOT_MACHINE;
 		}
 		else if(name.Contains("BackRays")) {
-			ret = 0;
+			ret = BACK_RAYS;
 		}
 		else if(name.Contains("walls_winlights")) {
-			ret = 7;
+			ret = WALLS;
 		}
 		else if(name.Contains("bulb_light1")) {
 			// Ids 14-19 for bulbs and 26-30 for pink neons must match the ids passed to
@@ -210,7 +210,7 @@ public class SpecialEffectsManager : MonoBehaviour {
 	/// duration is a stop delay for rays, holes and walls, but a stagger step for BULB and
 	/// WALLS_UP. effectType (ALL_TOGHETER, SEQUENCE or BLOCKS) matters only for those two.
 	/// </summary>
-	public void StartBlinkingEffect(int effectID, float duration, int effectType = 0) {
+	public void StartBlinkingEffect(int effectID, float duration, int effectType = ALL_TOGHETER) {
 		switch(effectID) {
 			case FRONT_RAYS:
 				gameObject.AddComponent<CountDownTimer>().Init(FRONT_RAYS, duration, "StopEffect", effectsDictionary["FrontRays"], FRONT_RAYS);
@@ -273,20 +273,20 @@ public class SpecialEffectsManager : MonoBehaviour {
 			case HOLE_1 :
 				// All three holes share the single LightHoles01 object and only move it, so
 				// starting another hole cancels the visible position of the previous one.
-				gameObject.AddComponent<CountDownTimer>().InitWithInt(2, duration, "StopEffect", effectsDictionary["LightHoles01"], 2);
+				gameObject.AddComponent<CountDownTimer>().InitWithInt(HOLE_1, duration, "StopEffect", effectsDictionary["LightHoles01"], HOLE_1);
 				effectsDictionary["LightHoles01"].transform.position = new Vector3(1.339295f, 0.06387329f, -1.446428f);
 				
 				effectsDictionary["LightHoles01"].active = true;
 				break;
 
 			case HOLE_2 :
-				gameObject.AddComponent<CountDownTimer>().InitWithInt(3, duration, "StopEffect", effectsDictionary["LightHoles01"], 3);
+				gameObject.AddComponent<CountDownTimer>().InitWithInt(HOLE_2, duration, "StopEffect", effectsDictionary["LightHoles01"], HOLE_2);
 				effectsDictionary["LightHoles01"].transform.position = new Vector3(0f, 0.06387329f, -1.446428f);
 				effectsDictionary["LightHoles01"].active = true;
 				break;
 			
 			case HOLE_3 :
-				gameObject.AddComponent<CountDownTimer>().InitWithInt(4, duration, "StopEffect", effectsDictionary["LightHoles01"], 4);
+				gameObject.AddComponent<CountDownTimer>().InitWithInt(HOLE_3, duration, "StopEffect", effectsDictionary["LightHoles01"], HOLE_3);
 				effectsDictionary["LightHoles01"].transform.position = new Vector3(-1.339295f, 0.06387329f, -1.446428f);
 				effectsDictionary["LightHoles01"].active = true;
 				break;
