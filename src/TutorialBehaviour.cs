@@ -490,7 +490,7 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 	} //	ResetPopupShown
 
 	PopupProperties GetPopupDataFromId(string popupId){
-		PopupData pointer = new PopupData();
+		PopupData popupData = new PopupData();
 		PopupProperties currentData = new PopupProperties(popupId);
 		canHandBeHidden = false;
 		mcTutorialPopupPhone.visible = false;
@@ -499,7 +499,7 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 			// Only one digit is read after "initPopup", so this supports initPopup1 to initPopup9,
 			// mapped to list indices 0 to 8.
 			int index = int.Parse(popupId.Substring("initPopup".Length, 1)) - 1;
-			pointer = initPopupsSequence[index];
+			popupData = initPopupsSequence[index];
 			nextPopupId = string.Empty;
 			nextPopupIndex = -1;
 		}
@@ -509,13 +509,13 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 			buttonToBePressed = string.Empty;
 			switch(popupId){
 			case "popupTapHere":
-				pointer = popupTapHere;
+				popupData = popupTapHere;
 				tapAreatest = false;
 				isTapHereActive = true;
 				canHandBeHidden = true;
 				break;
 			case "popupFirstPrize":
-				pointer = popupFirstPrize;
+				popupData = popupFirstPrize;
 				onTapInactive = true;
 				canHandBeHidden = false;
 				onHandVisibilityTimer = 1f;
@@ -523,19 +523,19 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 				buttonToBePressed = "btSkills";
 				break;
 			case "popupFirstSkillPage1":
-				pointer = popupFirstSkillPage1;
+				popupData = popupFirstSkillPage1;
 				nextPopupId = "popupFirstSkillPage";
 				nextPopupIndex = 1;
 				maxPopupIndex = 1;
 				break;
 			case "popupFirstSkillPage2":
-				pointer = popupFirstSkillPage2;
+				popupData = popupFirstSkillPage2;
 				break;
 			case "popupMinigame":
-				pointer = popupMinigame;
+				popupData = popupMinigame;
 				break;
 			case "popupTilt":
-				pointer = popupTilt;
+				popupData = popupTilt;
 				isShakeActive = true;
 				buttonToBePressed = "mcShakeBar";
 				if(Application.platform == RuntimePlatform.IPhonePlayer)
@@ -546,7 +546,7 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 				shakeBarTutorialActive = true;
 				break;
 			case "popupFirstMonument":
-				pointer = popupFirstMonument;
+				popupData = popupFirstMonument;
 				onTapInactive = true;
 				canHandBeHidden = false;
 				onHandVisibilityTimer = 1f;
@@ -556,7 +556,7 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 				buttonToBePressed = "btOptionsIngame";
 				break;
 			case "popupSecondMonument":
-				pointer = popupSecondMonument;
+				popupData = popupSecondMonument;
 				onTapInactive = true;
 				canHandBeHidden = false;
 				onHandVisibilityTimer = 1f;
@@ -564,17 +564,17 @@ public class TutorialBehaviour : MonoBehaviour, SaveInterface {
 				buttonToBePressed = "btStats";
 				break;
 			case "popupSpecialPrizePage":
-				pointer = popupSpecialPrizePage;
+				popupData = popupSpecialPrizePage;
 				trophiesBehaviour.invalidateFirstClick = true;
 				break;
 			}
 		}
 
-		currentData.text = pointer.text;
-		currentData.popupPosition = pointer.popupPosition;
-		currentData.handPosition = pointer.handPosition;
-		currentData.handHFacing = pointer.handFacing.x;
-		currentData.handVFacing = pointer.handFacing.y;
+		currentData.text = popupData.text;
+		currentData.popupPosition = popupData.popupPosition;
+		currentData.handPosition = popupData.handPosition;
+		currentData.handHFacing = popupData.handFacing.x;
+		currentData.handVFacing = popupData.handFacing.y;
 		
 		// The popup is marked seen as soon as its data is read, before it is displayed.
 		SavePopupShown(popupId);
