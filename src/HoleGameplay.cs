@@ -79,10 +79,10 @@ public class HoleGameplay : MonoBehaviour, LoadDataInterface, SaveInterface {
 
 	public void StartHoleGameplay() {
 
-		// If the slot machine or disco is busy, or the slot state is not 1, the start is only
-		// queued through holeWaitForActivation. Nothing here starts it again later.
+		// If the slot machine or disco is busy, or the slot state is not IngamePage, the start is
+		// only queued through holeWaitForActivation. Nothing here starts it again later.
 		if ( !holeGameplayActive ) {
-			if(	SlotInterface.Instance.State == 1 &&
+			if(	SlotInterface.Instance.State == SlotInterface.IngamePage &&
 				!SlotMachineComponent.slotMachineActive &&
 				!DiscoBehaviour.discoGameplayActive
 			) {
