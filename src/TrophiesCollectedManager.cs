@@ -317,20 +317,20 @@ public class TrophiesCollectedManager : MonoBehaviour, SaveInterface
         arrivePosition.y = arrivePosition.y / root.stage.scaleY;
         root.stage.addChild(sprite);
 
-        float tw = 0.7f;
+        float tweenTime = 0.7f;
 
         Hashtable twConfig = new Hashtable();
-        twConfig.Add("time", tw);
+        twConfig.Add("time", tweenTime);
         twConfig.Add("x", arrivePosition.x);
         twConfig.Add("y", arrivePosition.y);
         twConfig.Add("delay", delayTween);
 
         // The order sprite, type, quantity must match the unpacking in RemoveTweenObject.
-        List<object> cp = new List<object>();
-        cp.Add(sprite);
-        cp.Add(prizeType);
-        cp.Add(prizeQuantity);
-        Tweener.addTween(sprite, twConfig).OnComplete(RemoveTweenObject, cp);
+        List<object> completeParams = new List<object>();
+        completeParams.Add(sprite);
+        completeParams.Add(prizeType);
+        completeParams.Add(prizeQuantity);
+        Tweener.addTween(sprite, twConfig).OnComplete(RemoveTweenObject, completeParams);
     }
 
     private void RemoveTweenObject(object param)
@@ -431,7 +431,7 @@ public class TrophiesCollectedManager : MonoBehaviour, SaveInterface
 
     private Vector2 GetArriveCoordinates(MovieClip trophy, int trophyType)
     {
-        MovieClip trophiesPage = ((MovieClip)((DisplayObjectContainer)trophy.stage).getChildByName("mcTrophiesPage"));
+        MovieClip trophiesPage = ((MovieClip)trophy.stage.getChildByName("mcTrophiesPage"));
 
         MovieClip trophiesPageHeader = ((MovieClip)trophiesPage.getChildByName("mcHeaderTrophies"));
 
