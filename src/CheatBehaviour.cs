@@ -146,17 +146,17 @@ public class CheatBehaviour: MonoBehaviour
 		}
 		
 		// The bottom row sits 55 pixels above the screen edge, spaced 100 pixels apart.
-		if (GUI.Button(new Rect((float)10, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "SAVE"))
+		if (GUI.Button(new Rect(10, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "SAVE"))
 		{
 			gameObject.SendMessage("TestSaveGame");
 		}
 
-		if (GUI.Button(new Rect((float)110, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "RESTORE"))
+		if (GUI.Button(new Rect(110, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "RESTORE"))
 		{
 			gameObject.SendMessage("TestLoadGame");
 		}
 		
-		if (GUI.Button(new Rect((float)210, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "RESET"))
+		if (GUI.Button(new Rect(210, Screen.height-45-10, buttonDimensions.x, buttonDimensions.y), "RESET"))
 		{
 			gameObject.SendMessage("TestResetGame");
 		}
