@@ -42,11 +42,11 @@ public class BuildingsBehaviour : MonoBehaviour, LoadDataInterface, SaveInterfac
 		howManyBuildingCollected = 0;
 		
 		gameplay = GameObject.FindGameObjectWithTag("GameplayTag");
-		GameObject LoadDataComponent = GameObject.FindGameObjectWithTag("LoadDataComponentTag");
-		LoadDataComponent.SendMessage("Register", this);
+		GameObject loadDataComponent = GameObject.FindGameObjectWithTag("LoadDataComponentTag");
+		loadDataComponent.SendMessage("Register", this);
 		
-		GameObject SaveComponent = GameObject.FindGameObjectWithTag("SaveComponentTag");
-		SaveComponent.SendMessage("Register", this);
+		GameObject saveComponent = GameObject.FindGameObjectWithTag("SaveComponentTag");
+		saveComponent.SendMessage("Register", this);
 		
 		achievements = gameplay.GetComponent<AchievementsBehaviour>();
 	}
