@@ -54,7 +54,7 @@ public class SlotMachineComponent : MonoBehaviour
 	void Update()
 	{
 		// An offer taken away by the no-diamonds popup comes back once that popup is closed.
-		if (slotMachineActive && offerShown && !slotMachineAnotherTryFlag && SlotInterface.Instance.State == 1
+		if (slotMachineActive && offerShown && !slotMachineAnotherTryFlag && SlotInterface.Instance.State == SlotInterface.IngamePage
 			&& SlotInterface.Instance.currentPopup == null && !SlotInterface.Instance.IsAllScreenButtonVisible())
 		{
 			ShowUseDiamondButton();
