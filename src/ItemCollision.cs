@@ -54,11 +54,11 @@ public class ItemCollision : MonoBehaviour
 	protected BuildingsBehaviour.BuildingItem FindBuilding()
 	{
 		ItemBehaviour.ItemType itemType = GetComponent<ItemBehaviour>().type;
-		foreach (BuildingsBehaviour.BuildingItem item in gameplay.GetComponent<BuildingsBehaviour>().listOfBuildings)
+		foreach (BuildingsBehaviour.BuildingItem building in gameplay.GetComponent<BuildingsBehaviour>().listOfBuildings)
 		{
-			if (item.type == itemType)
+			if (building.type == itemType)
 			{
-				return item;
+				return building;
 			}
 		}
 		return null;
