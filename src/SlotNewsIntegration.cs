@@ -45,10 +45,10 @@ public class SlotNewsIntegration
 	public void UpdateMessagesCount()
 	{
 		// Starts at -1 so a count the native call leaves unset stays visibly invalid.
-		int parsed = -1;
+		int unread = -1;
 		int total = -1;
-		DALTETEC.Norronor.MCUtilsBindings.GetMessagesCount (ref parsed, ref total);
-		newsUnread = parsed;
+		DALTETEC.Norronor.MCUtilsBindings.GetMessagesCount (ref unread, ref total);
+		newsUnread = unread;
 		newsTotal = total;
 	}
 }
