@@ -78,10 +78,10 @@ public class ColliderBehaviour : MonoBehaviour
             theFlag=cestelloPolygon.IsPointInPolygon(new Vector2(theCollision.gameObject.transform.position.x,theCollision.gameObject.transform.position.z));
             
             if (theFlag) {
-                ArrayList temp = new ArrayList();
-                temp.Add(theCollision.gameObject.transform.position);
+                ArrayList parameters = new ArrayList();
+                parameters.Add(theCollision.gameObject.transform.position);
 
-                gameplay.SendMessage( "ShowWalletFx", temp );
+                gameplay.SendMessage( "ShowWalletFx", parameters );
                 theCollision.gameObject.SendMessage("OnCollected");
             } else {
                 theCollision.gameObject.SendMessage("OnLost");
