@@ -74,17 +74,15 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	{
 		if (this.buttonsWGlowActive.Count > 0)
 		{
-			float phaseOffset = 0f;
-			// The scale swings between 0.84 and 1.16 at 14 rad/s of the given time. phaseOffset
-			// stays 0, so there is no phase offset.
-			float scale = 1f + Mathf.Sin((time - phaseOffset) * 14f) * 0.16f;
+			// The scale swings between 0.84 and 1.16 at 14 rad/s of the given time.
+			float scale = 1f + Mathf.Sin(time * 14f) * 0.16f;
 			foreach (MovieClip button in this.buttonsWGlowActive)
 			{
 				// Once this button sets the slower, smaller swing (0.9 to 1.1), that value also
 				// stays for any buttons later in the list during this call.
 				if (button.name == "mcButtonAnotherTry")
 				{
-					scale = 1f + Mathf.Sin((time - phaseOffset) * 9f) * 0.1f;
+					scale = 1f + Mathf.Sin(time * 9f) * 0.1f;
 				}
 				button.scaleX = scale;
 				button.scaleY = scale;
