@@ -224,11 +224,11 @@ public class HoleGameplay : MonoBehaviour, LoadDataInterface, SaveInterface {
 		// A coin within ±0.6413 of x = 0 counts as the centre. Otherwise the sign of x picks the
 		// left or right effect.
 		if( Mathf.Abs( minigamePos.x ) < 0.6413f ){	//center
-			SpecialEffectsManager.Instance.StartBlinkingEffect( 3, 0.5f, 0 );
+			SpecialEffectsManager.Instance.StartBlinkingEffect( SpecialEffectsManager.HOLE_2, 0.5f, SpecialEffectsManager.ALL_TOGHETER );
 		} else if( minigamePos.x < 0f ){													//izquierda
-			SpecialEffectsManager.Instance.StartBlinkingEffect( 4, 0.5f, 0 );
+			SpecialEffectsManager.Instance.StartBlinkingEffect( SpecialEffectsManager.HOLE_3, 0.5f, SpecialEffectsManager.ALL_TOGHETER );
 		} else {																			//derecha
-			SpecialEffectsManager.Instance.StartBlinkingEffect( 2, 0.5f, 0 );
+			SpecialEffectsManager.Instance.StartBlinkingEffect( SpecialEffectsManager.HOLE_1, 0.5f, SpecialEffectsManager.ALL_TOGHETER );
 		}
 
 		// All three difficulty achievements get the same event. StopHoleGameplay resets them, so
