@@ -366,7 +366,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 	
 	private void OnStatsExit(UIController self, float time)
 	{
-		// The scroller is cleared on exit; UpdateShopPrizes uses a null scroller to decide whether
+		// The scroller is cleared on exit; UpdateShopPrices uses a null scroller to decide whether
 		// to refresh the NoCoins popup instead.
 		scroller = null;
 
@@ -404,7 +404,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		}
 	}
 
-	public void UpdateShopPrizes()
+	public void UpdateShopPrices()
 	{
 		pricesReceived = true;
 		// Only the shop page's scroller holds buy buttons; the skills page has its own.

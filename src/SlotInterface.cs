@@ -682,7 +682,7 @@ public partial class SlotInterface : UIController, LoadDataInterface
 			else
 				s.cost = "-1";
 		}
-		UpdateShopPrizes();
+		UpdateShopPrices();
 		GoogleIABManager.queryInventorySucceededEvent -= queryInventorySucceded;
 		GoogleIABManager.queryInventoryFailedEvent -= queryInventoryFailed;
 	}
