@@ -135,7 +135,6 @@ public class InputManager : MonoBehaviour
 		bool shortcutClick = false;
 		bool isCheckForTapArea = gameplay.GetComponent<TutorialBehaviour>().isTapHereActive;
 		bool isTutorialActive = gameplay.GetComponent<TutorialBehaviour>().isTutorialActive;
-		bool GarbageTutorialActive = gameplay.GetComponent<TutorialBehaviour>().canHandBeHidden;
 		
 		bool isSelectingUI = SlotInterface.Instance.State == SlotInterface.HelpPage || SlotInterface.Instance.State == SlotInterface.StatsPage || SlotInterface.Instance.State == SlotInterface.ShopPage;
 		
@@ -201,7 +200,6 @@ public class InputManager : MonoBehaviour
 						screenMousePos.y = Screen.height-screenMousePos.y;		// Flip mouse y to screen coordinates
 						screenMousePos.x = (screenMousePos.x) * (SlotInterface.Instance.ScreenWidth /(float)Screen.width);
 						screenMousePos.y = (screenMousePos.y) * (SlotInterface.Instance.ScreenHeight /(float)Screen.height);						
-						Rect recta = SlotInterface.Instance.scroller.ScrollArea;
 
 						bool scrollon = SlotInterface.Instance.scroller.ScrollArea.Contains(screenMousePos);
 						// A touch starting outside the scroll area, or with scrolling disabled,

@@ -415,8 +415,8 @@ public partial class SlotInterface : UIController, LoadDataInterface
 		// Written unconditionally on every construction.
 		EncryptedPlayerPrefs.SetString("welcome_web", "False");
 
-		GameObject globalSlotTransform 		= GameObject.FindGameObjectWithTag("LoadDataComponentTag");
-		globalSlotTransform.SendMessage("Register", this);
+		GameObject loadDataComponent 		= GameObject.FindGameObjectWithTag("LoadDataComponentTag");
+		loadDataComponent.SendMessage("Register", this);
 		
 		gameplay = GameObject.FindGameObjectWithTag("GameplayTag");
 		level = GameObject.FindGameObjectWithTag("LevelTag");
